@@ -1,0 +1,154 @@
+/*
+ * Chooses a UI culture and loads its translated strings from XAML resource dictionaries in a
+ * Languages folder beside the entry assembly. The constructor takes the saved culture, or else the
+ * current system culture, which it saves. If that culture has no files in the folder, it falls
+ * back to the first culture found there. SetCulture then reloads the dictionaries, and GetString
+ * reads keys from them.
+ */
+namespace BTPhone.Model.Localization
+{
+	using System;
+	using System.Collections.Generic;
+	using System.ComponentModel.Composition;
+	using System.Globalization;
+	using System.IO;
+	using System.Linq;
+	using System.Reflection;
+	using System.Windows;
+	using System.Windows.Markup;
+
+	using BTPhone.Contracts;
+	using BTPhone.Model.Properties;
+
+	[Export(typeof(ILanguage))]
+	internal sealed class LocalizationService : ILanguage
+	{
+		#region private fields
+
+		readonly string _langDir;
+
+		private ResourceDictionary ResourceDictionary = new ResourceDictionary();
+
+		#endregion private fields
+
+		#region Constructor
+
+		private LocalizationService()
+		{
+			_langDir = GetLangDir();
+			CultureInfo c;
+			if (string.IsNullOrEmpty(Settings.Default.LanguageName))
+			{
+				c = CultureInfo.CurrentCulture;
+				Settings.Default.LanguageName = c.Name;
+				Settings.Default.Save();
+			}
+			else
+			{
+				c = CultureInfo.GetCultureInfo(Settings.Default.LanguageName);
+			}
+			var lngs = Languages;
+			if (!lngs.Contains(c))
+			{
+				c = lngs[0];
+			}
+
+			SetCulture(c);
+		}
+
+		#endregion Constructor
+
+		private string GetLangDir()
+		{
+			var assembly = Assembly.GetEntryAssembly();
+			var s = assembly.Location;
+			var dir = Path.GetDirectoryName(s);
+			return Path.Combine(dir, "Languages");
+		}
+
+		private string LangDir
+		{
+			get { return _langDir; }
+		}
+
+		public CultureInfo[] Languages
+		{
+			get
+			{
+				// Each call rescans the folder, so files added later show up. A name whose culture
+				// part is not a known culture is skipped by the catch below.
+				var ff = Directory.GetFiles(LangDir, "*.xaml");
+				var cntff = ff.GroupBy(f => GetCultureFromFilename(f))
+					.Select(f => GetCultureFromFilename(f.First()).Trim('.'))
+					.ToArray();
+				var cnts = new List<CultureInfo>(cntff.Length);
+				foreach (var s in cntff)
+				{
+					try
+					{
+						var c = new CultureInfo(s);
+						cnts.Add(c);
+					}
+					catch (CultureNotFoundException)
+					{
+					}
+				}
+				return cnts.ToArray();
+			}
+		}
+
+		/// <summary>
+		/// Takes the extension of the name without its last extension, e.g. "Strings.de-DE.xaml"
+		/// gives ".de-DE", which Languages trims to "de-DE".
+		/// </summary>
+		private static string GetCultureFromFilename(string f)
+		{
+			return Path.GetExtension(Path.GetFileNameWithoutExtension(f));
+		}
+
+		public string GetString(string Key)
+		{
+			return this.ResourceDictionary[Key].ToString();
+		}
+
+		private CultureInfo SelectedLangCulture
+		{
+			get;
+			set;
+		}
+
+		internal void SetCulture(CultureInfo cultureInfo)
+		{
+			SelectedLangCulture = cultureInfo;
+			LoadResource();
+		}
+
+		private void LoadResource()
+		{
+			var dir = LangDir;
+			var files = Directory.GetFiles(dir, "*." + SelectedLangCulture.Name + ".xaml");
+			// Clearing first means that switching culture replaces the old strings instead of
+			// mixing them in. Files whose root is not a ResourceDictionary are skipped.
+			this.ResourceDictionary.MergedDictionaries.Clear();
+			foreach (var f in files)
+			{
+				var s = File.OpenRead(f);
+				try
+				{
+					var n = XamlReader.Load(s) as ResourceDictionary;
+					if (n != null)
+					{
+						this.ResourceDictionary.MergedDictionaries.Add(n);
+					}
+				}
+				finally
+				{
+					if (s != null)
+					{
+						s.Dispose();
+					}
+				}
+			}
+		}
+	}
+}
