@@ -73,7 +73,7 @@ namespace BTPhone.Model
         }
 
         /// <summary>
-        /// Read-only entry for a number with no contact: its type is always HOME, Contact is null,
+        /// Read-only entry for a number with no contact: its type is always Home, Contact is null,
         /// both setters throw NotSupportedException, and PropertyChanged is never raised.
         /// </summary>
         class phoneNum : IPhoneNumber
@@ -87,7 +87,7 @@ namespace BTPhone.Model
 
             public PhoneNumberType_enum NumberType
             {
-                get { return PhoneNumberType_enum.HOME; }
+                get { return PhoneNumberType_enum.PhoneNumberTypeHome; }
                 set { throw new System.NotSupportedException(); }
             }
 

@@ -9,9 +9,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using BTPhone.Contracts.Contacts;
 using BTPhone.Model.Internal;
-using BTPhone.Model.CallsHistory;
 
-using BTPhone.Model.Extensions;
 
 namespace BTPhone.Model
 {

@@ -31,7 +31,7 @@ namespace BTPhone.Model
             // Skipped in the designer, where the Bluetooth service is not used.
             if (!DesignerProperties.GetIsInDesignMode(new DependencyObject()))
             {
-                BT_HFP_Service.PropertyChanged += (d, e) =>
+                BT_HFP_Service.Instance.PropertyChanged += (d, e) =>
                 {
                     if (CanExecuteChanged != null)
                         CanExecuteChanged(this, new EventArgs());

@@ -10,8 +10,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Linq;
-using ContactProviderModel;
-using ContactProviderModel.Utils;
+using BTPhone.Contracts.Contacts;
+using BTPhone.Contracts.Utils;
 
 namespace ContactFromOutlookProvider
 {
@@ -139,7 +139,7 @@ namespace ContactFromOutlookProvider
 
     class oPhoneNumberCollection: CollectionBase<IPhoneNumber>
     {
-        PhoneNumberType_enum[] phoneTypes = new PhoneNumberType_enum[] { PhoneNumberType_enum.Home, PhoneNumberType_enum.Work, PhoneNumberType_enum.Cell };
+        PhoneNumberType_enum[] phoneTypes = new PhoneNumberType_enum[] { PhoneNumberType_enum.PhoneNumberTypeHome, PhoneNumberType_enum.PhoneNumberTypeWork, PhoneNumberType_enum.PhoneNumberTypeCell };
 
         public oPhoneNumberCollection(oContact ci): base(ci)
         {}

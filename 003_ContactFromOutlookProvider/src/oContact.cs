@@ -9,7 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Outlook;
-using ContactProviderModel;
+using BTPhone.Contracts.Contacts;
 using System.ComponentModel;
 using System.Drawing.Imaging;
 
@@ -253,11 +253,11 @@ namespace ContactFromOutlookProvider
         {
             switch (PNType)
             {
-                case PhoneNumberType_enum.Home:
+                case PhoneNumberType_enum.PhoneNumberTypeHome:
                     return !String.IsNullOrEmpty(contact.HomeTelephoneNumber);
-                case PhoneNumberType_enum.Work:
+                case PhoneNumberType_enum.PhoneNumberTypeWork:
                     return !String.IsNullOrEmpty(contact.BusinessTelephoneNumber);
-                case PhoneNumberType_enum.Cell:
+                case PhoneNumberType_enum.PhoneNumberTypeCell:
                     return !String.IsNullOrEmpty(contact.MobileTelephoneNumber);
                 default:
                     return false;
@@ -286,11 +286,11 @@ namespace ContactFromOutlookProvider
             {
                 switch (_PNType)
                 {
-                    case PhoneNumberType_enum.Home:
+                    case PhoneNumberType_enum.PhoneNumberTypeHome:
                         return _contact.outlookContact.HomeTelephoneNumber;
-                    case PhoneNumberType_enum.Work:
+                    case PhoneNumberType_enum.PhoneNumberTypeWork:
                         return _contact.outlookContact.BusinessTelephoneNumber;
-                    case PhoneNumberType_enum.Cell:
+                    case PhoneNumberType_enum.PhoneNumberTypeCell:
                         return _contact.outlookContact.MobileTelephoneNumber;
                     default:
                         return null;
@@ -316,14 +316,14 @@ namespace ContactFromOutlookProvider
         {}
 
         /// <summary>
-        /// Adds a single Home-typed entry when any of the three Outlook e-mail fields is filled;
+        /// Adds a single Internet-typed entry when any of the three Outlook e-mail fields is filled;
         /// oEmail then picks which of them to return.
         /// </summary>
         protected override void OnLoadList()
         {
             inner_list.Clear();
-            if (oEmail.CheckEmailEmpty(contact.outlookContact, EmailAddressType_enum.Home))
-                inner_list.Add(new oEmail(contact, EmailAddressType_enum.Home));
+            if (oEmail.CheckEmailEmpty(contact.outlookContact, EmailAddressType_enum.Internet))
+                inner_list.Add(new oEmail(contact, EmailAddressType_enum.Internet));
         }
     }
 }

@@ -7,13 +7,17 @@
  */
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using System.Linq;
 using System.Text.RegularExpressions;
-using ContactProviderModel;
+using BTPhone.Contracts.Contacts;
+using BTPhone.Contracts.Settings;
 using Outlook;
 
 namespace ContactFromOutlookProvider
 {
+    [Export(typeof(IContactManager))]
+    [ExportMetadata("Name", "Outlook")]
     public class oContactManager : IContactManager
     {
         private MAPIFolder contactFolder;
@@ -98,7 +102,42 @@ namespace ContactFromOutlookProvider
 
         public IContact[] GetContactsByRegex(Regex expr)
         {
-            return ContactProviderModel.Utils.Utils.GetIContactsByRegex(this.Contacts, expr, new string[] { "NoteText" });
+            return BTPhone.Contracts.Utils.Utils.GetIContactsByRegex(this.Contacts, expr, new string[] { "NoteText" });
+        }
+
+        /// <summary>
+        /// The search runs on a pool thread; the callback gets the result unless the search was
+        /// cancelled first.
+        /// </summary>
+        public IAsyncResult BeginGetContactsByRegex(Regex val, AsyncCallback callback)
+        {
+            return new SearchAsyncResult(this.Contacts, val, new string[] { "NoteText" }, callback);
+        }
+
+        /// <summary>
+        /// Waits for the search; a cancelled search gives null.
+        /// </summary>
+        public IContact[] EndGetContactsByRegex(IAsyncResult res)
+        {
+            res.AsyncWaitHandle.WaitOne();
+            return ((SearchAsyncResult)res).Result;
+        }
+
+        public void CancelGetContactsByRegex(IAsyncResult res)
+        {
+            ((SearchAsyncResult)res).Cancel();
+        }
+
+        /// <summary>
+        /// This manager has no settings of its own.
+        /// </summary>
+        public IEnumerable<SettingEntryBase> Settings
+        {
+            get { return new SettingEntryBase[0]; }
+        }
+
+        public void SaveSettings()
+        {
         }
 
         public IContact CreateNewContact()

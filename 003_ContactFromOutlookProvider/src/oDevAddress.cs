@@ -8,7 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
-using ContactProviderModel;
+using BTPhone.Contracts.Contacts;
 using System.ComponentModel;
 using Outlook;
 
@@ -234,12 +234,12 @@ namespace ContactFromOutlookProvider
         }
 
         /// <summary>
-        /// Only the Home type can report true, and it does so when any of Email1Address to
+        /// Only the Internet type can report true, and it does so when any of Email1Address to
         /// Email3Address is filled. Every other type gives false.
         /// </summary>
         public static bool CheckEmailEmpty(ContactItem contact, EmailAddressType_enum eT)
         {
-            if (eT == EmailAddressType_enum.Home)
+            if (eT == EmailAddressType_enum.Internet)
             {
                     if (!String.IsNullOrEmpty(contact.Email1Address) ||
                         !String.IsNullOrEmpty(contact.Email2Address) ||
@@ -260,11 +260,11 @@ namespace ContactFromOutlookProvider
         }
 
         /// <summary>
-        /// Always Home, regardless of the type passed to the constructor.
+        /// Always Internet, regardless of the type passed to the constructor.
         /// </summary>
         public EmailAddressType_enum EmailType
         {
-            get { return EmailAddressType_enum.Home; }
+            get { return EmailAddressType_enum.Internet; }
             set { throw new NotSupportedException(); }
         }
 

@@ -114,6 +114,7 @@ namespace BTPhone.Model.Favorites
             }
 
             OnButtonBindingsChanged();
+            entry.RaiseBindingButtonChanged();
             Save();
         }
 

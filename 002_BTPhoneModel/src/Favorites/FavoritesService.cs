@@ -105,6 +105,10 @@ namespace BTPhone.Model.Favorites {
 
             var entry = GetEntry(p);
             var c = entry.Contact;
+            // The contact may have left the contact store since the entry was saved.
+            if (c == null) {
+                return;
+            }
 
             // Dials the first number whose type equals the entry's phone type. If the contact no
             // longer has such a number, nothing is dialed.

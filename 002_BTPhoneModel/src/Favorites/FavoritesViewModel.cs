@@ -8,7 +8,6 @@ namespace BTPhone.Model.Favorites
 	using System.Collections.Generic;
 	using System.Windows.Input;
 
-	using BTPhone.Model.Localization;
 
 	public class FavoritesViewModel : ViewModelBase
 	{

@@ -329,7 +329,7 @@ namespace BTPhone.Model.Internal {
                             var f = BluetoothProvider;
                             // Runs on the dispatcher and asks for either hands-free service class.
                             // A result that does not implement IBTHFPService counts as no service.
-                            var srv = Invoke(new DGetService(f.GetService<IBTHFPService>), dev, ServiceClasses.HandsFree | ServiceClasses.HandsFreeAlt) as IBTHFPService;
+                            var srv = Invoke(new DGetService(f.GetService<IBTHFPService>), dev, ServiceClasses.Handsfree | ServiceClasses.Handsfree_AG) as IBTHFPService;
                             if (srv != null) {
                                 hfp = srv;
                             } else {

@@ -185,5 +185,89 @@ namespace BTPhone.Model.Properties {
                 this["IsMinimizeOnClose"] = value;
             }
         }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public string LanguageName {
+            get {
+                return ((string)(this["LanguageName"]));
+            }
+            set {
+                this["LanguageName"] = value;
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public bool ReconnectAfterError {
+            get {
+                return ((bool)(this["ReconnectAfterError"]));
+            }
+            set {
+                this["ReconnectAfterError"] = value;
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public bool BTConnectAfterWakeUp {
+            get {
+                return ((bool)(this["BTConnectAfterWakeUp"]));
+            }
+            set {
+                this["BTConnectAfterWakeUp"] = value;
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("Outlook")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public string ContactProviderName {
+            get {
+                return ((string)(this["ContactProviderName"]));
+            }
+            set {
+                this["ContactProviderName"] = value;
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("True")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public bool IsFilterByEnterNumber {
+            get {
+                return ((bool)(this["IsFilterByEnterNumber"]));
+            }
+            set {
+                this["IsFilterByEnterNumber"] = value;
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public string PhoneNumFormat {
+            get {
+                return ((string)(this["PhoneNumFormat"]));
+            }
+            set {
+                this["PhoneNumFormat"] = value;
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public string Theme {
+            get {
+                return ((string)(this["Theme"]));
+            }
+            set {
+                this["Theme"] = value;
+            }
+        }
     }
 }

@@ -98,6 +98,11 @@ namespace BTPhone.Model.Settings
             return null;
         }
 
+        string GetLocalizedString(string key)
+        {
+            return Localization.Localization.Instanace.GetString(key);
+        }
+
         private bool IsDeviceValid(DeviceInfo dn)
         {
             // Contains uses DeviceInfo equality against the cached array.

@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using BTPhone.Contracts.Settings;
 
 namespace BTPhone.Model.Settings
 {
@@ -9,17 +10,17 @@ namespace BTPhone.Model.Settings
     /// </summary>
     public class BoolSettingEntry : SettingEntry<bool>
     {
-        public BoolSettingEntry(string settingName, string visibleName)
-            : this(settingName, visibleName, Properties.Settings.Default, null) { }
+        public BoolSettingEntry(string settingName, Func<string> visibleNameResolver)
+            : this(settingName, visibleNameResolver, Properties.Settings.Default, null) { }
 
-        public BoolSettingEntry(string settingName, string visibleName, ApplicationSettingsBase setings)
-            : this(settingName, visibleName, setings, null) { }
+        public BoolSettingEntry(string settingName, Func<string> visibleNameResolver, ApplicationSettingsBase setings)
+            : this(settingName, visibleNameResolver, setings, null) { }
 
-        public BoolSettingEntry(string settingName, string visibleName, Predicate<bool> ValueChangedCB)
-            : this(settingName, visibleName, Properties.Settings.Default, ValueChangedCB) { }
+        public BoolSettingEntry(string settingName, Func<string> visibleNameResolver, Predicate<bool> ValueChangedCB)
+            : this(settingName, visibleNameResolver, Properties.Settings.Default, ValueChangedCB) { }
 
-        public BoolSettingEntry(string settingName, string visibleName, ApplicationSettingsBase setings, 
+        public BoolSettingEntry(string settingName, Func<string> visibleNameResolver, ApplicationSettingsBase setings, 
             Predicate<bool> ValueChangedCB)
-            : base(settingName, visibleName, setings, ValueChangedCB) { }
+            : base(settingName, visibleNameResolver, setings, ValueChangedCB) { }
     }
 }

@@ -124,11 +124,12 @@ namespace BTPhone.Model.Settings
         {
             string cmName = ContactManger.Value.ToString();
 
-            // The none entry is stored as null in the setting before base.Save runs.
+            // The none entry is stored as null in the setting before base.Save runs. It is written
+            // past the entry, whose list holds names only.
             if (cmName == this.emptyCMName)
             {
                 cmName = null;
-                ContactManger.Value = null;
+                Properties.Settings.Default.ContactProviderName = null;
             }
 
             base.Save();

@@ -66,6 +66,7 @@ namespace BTPhone.Model.Settings {
                 () => Localization.Localization.Instanace.GetString("Ring.Ringtone"), Properties.Settings.Default, filter: new string[] { "wav","mp3","wma"});
 			// Only the ringtone entry sets NoArgs. The two program entries keep their default.
 			ringtoneSetting.NoArgs = true;
+			ringtoneSetting.PropertyChanged += ringtoneSetting_PropertyChanged;
 
 			AddSetting(ringtoneSetting);
 
@@ -80,5 +81,18 @@ namespace BTPhone.Model.Settings {
 		}
 
 		#endregion
+
+		/// <summary>
+		/// An empty path means no ringtone; a path to a missing file marks the entry with an
+		/// error, which blocks saving.
+		/// </summary>
+		void ringtoneSetting_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {
+			if (e.PropertyName == "Value") {
+				string error = null;
+				if (!string.IsNullOrEmpty(RingtoneFilePath) && !System.IO.File.Exists(RingtoneFilePath))
+					error = string.Format("Путь {0}, не найден.", RingtoneFilePath);
+				ringtoneSetting.SetError(error);
+			}
+		}
 	}
 }

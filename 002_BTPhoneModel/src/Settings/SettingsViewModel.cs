@@ -51,6 +51,8 @@ namespace BTPhone.Model.Settings
             _settingsGRs.Add(vsg);
             RingSettingsGroupViewModel rsg = new RingSettingsGroupViewModel(this);
             _settingsGRs.Add(rsg);
+            ContactSettingsGroupViewModel csg = new ContactSettingsGroupViewModel(this);
+            _settingsGRs.Add(csg);
         }
 
         private void ExecSetCurrentViewModelCmd(SettingGroupViewModelBase cmb)

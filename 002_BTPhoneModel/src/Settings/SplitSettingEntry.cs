@@ -1,4 +1,5 @@
 using System;
+using BTPhone.Contracts.Settings;
 
 namespace BTPhone.Model.Settings
 {
@@ -8,7 +9,7 @@ namespace BTPhone.Model.Settings
         /// The time-based key makes each split entry's setting name distinct; two splits created
         /// within the same tick would share a name.
         /// </summary>
-        public SplitSettingEntry(string header) : base("split" + DateTime.Now.ToString("Hmsffff"), header, Properties.Settings.Default)
+        public SplitSettingEntry(Func<string> header) : base("split" + DateTime.Now.ToString("Hmsffff"), header, Properties.Settings.Default)
         {
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using BTPhone.Contracts.Settings;
 
 namespace BTPhone.Model.Settings
 {
@@ -9,18 +10,18 @@ namespace BTPhone.Model.Settings
 	/// </summary>
 	public class StringSettingEntry : SettingEntry<String>
 	{
-		public StringSettingEntry(String settingName, String visibleName) : this(settingName, visibleName, Properties.Settings.Default, null)
+		public StringSettingEntry(String settingName, Func<string> visibleNameResolver) : this(settingName, visibleNameResolver, Properties.Settings.Default, null)
 		{
 		}
-		public StringSettingEntry(String settingName, String visibleName, ApplicationSettingsBase settings) : this(settingName, visibleName, settings, null)
+		public StringSettingEntry(String settingName, Func<string> visibleNameResolver, ApplicationSettingsBase settings) : this(settingName, visibleNameResolver, settings, null)
 		{
 		}
 
-		public StringSettingEntry(String settingName, String visibleName, Predicate<string> ValueChangedCB) : this(settingName, visibleName, Properties.Settings.Default, ValueChangedCB)
+		public StringSettingEntry(String settingName, Func<string> visibleNameResolver, Predicate<string> ValueChangedCB) : this(settingName, visibleNameResolver, Properties.Settings.Default, ValueChangedCB)
 		{ }
 
 
-		public StringSettingEntry(string settingName, string visibleName, ApplicationSettingsBase setings, Predicate<string> ValueChangedCB) : base(settingName, visibleName, setings, ValueChangedCB)
+		public StringSettingEntry(string settingName, Func<string> visibleNameResolver, ApplicationSettingsBase setings, Predicate<string> ValueChangedCB) : base(settingName, visibleNameResolver, setings, ValueChangedCB)
 		{ }
 
 	}

@@ -1,5 +1,5 @@
 using System.Windows;
-using ContactProviderModel;
+using BTPhone.Contracts.Contacts;
 
 namespace BTPhone.Model.Contacts.Commands
 {
@@ -13,8 +13,8 @@ namespace BTPhone.Model.Contacts.Commands
 
         public override bool CanExecute(object parameter)
 		{
-            return parameter is IPhoneNumber && BTPhone.Model.Internal.BT_HFP_Service.IsBTReadyForUse
-                && BTPhone.Model.Internal.BT_HFP_Service.IsBTConnected;
+            return parameter is IPhoneNumber && BTPhone.Model.Internal.BT_HFP_Service.Instance.IsBTReadyForUse
+                && BTPhone.Model.Internal.BT_HFP_Service.Instance.ConnectState == ConnectionState.Connected;
 		}
 
         public override void Execute(object parameter)
@@ -25,7 +25,7 @@ namespace BTPhone.Model.Contacts.Commands
 			{
 				IPhoneNumber phone = (IPhoneNumber)parameter;
 
-                BTPhone.Model.Internal.BT_HFP_Service.Dial(phone.Number);
+                BTPhone.Model.Internal.BT_HFP_Service.Instance.Dial(phone.Number);
 			}
 		}
 	}

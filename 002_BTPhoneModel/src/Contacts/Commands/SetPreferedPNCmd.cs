@@ -11,7 +11,7 @@ namespace BTPhone.Model.Contacts.Commands
         public override bool CanExecute(object parametr)
         {
             IPhoneNumber pn = parametr as IPhoneNumber;
-            return pn != null && (parametr is IPhoneNumberSetPrefered) && (pn.NumberType & PhoneNumberType_enum.preferred) == 0;
+            return pn != null && (parametr is IPhoneNumberSetPrefered) && (pn.NumberType & PhoneNumberType_enum.PhoneNumberTypePref) == 0;
         }
 
         /// <summary>

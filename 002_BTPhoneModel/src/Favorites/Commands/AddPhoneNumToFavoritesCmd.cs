@@ -4,7 +4,6 @@
  * and switches the home dialer's contact pad to its favourites view.
  */
 using BTPhone.Contracts.Contacts;
-using BTPhone.Model.Interacting;
 using BTPhone.Contracts;
 
 namespace BTPhone.Model.Favorites.Commands

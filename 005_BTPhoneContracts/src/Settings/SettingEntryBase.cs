@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Configuration;
 
-namespace BTPhone.Model.Settings
+namespace BTPhone.Contracts.Settings
 {
     public abstract class SettingEntryBase :INotifyPropertyChanged, IDataErrorInfo
     {
@@ -14,13 +14,13 @@ namespace BTPhone.Model.Settings
         /// Name must match a property of the settings object exactly, because values are read and
         /// written through its indexer by that name.
         /// </summary>
-        public SettingEntryBase(string settingName, string visibleName, ApplicationSettingsBase settings)
+        public SettingEntryBase(string settingName, Func<string> visibleNameResolver, ApplicationSettingsBase settings)
         {
             if (string.IsNullOrEmpty(settingName)) throw new ArgumentNullException("settingName");
             if (settings == null) throw new ArgumentNullException("settings");
             this.settings = settings;
             this.Name = settingName;
-            this.VisibleName = visibleName;
+            this.visibleNameResolver = visibleNameResolver;
         }
 
         #endregion
@@ -30,7 +30,12 @@ namespace BTPhone.Model.Settings
         /// </summary>
         public string Name { get; private set; }
 
-        public string VisibleName { get; private set; }
+        private readonly Func<string> visibleNameResolver;
+
+        /// <summary>
+        /// Asked of the resolver on every read, so the text follows the current language.
+        /// </summary>
+        public string VisibleName { get { return visibleNameResolver == null ? null : visibleNameResolver(); } }
 
         #region INotifyPropertyChnaged
         public event PropertyChangedEventHandler PropertyChanged;
@@ -81,8 +86,8 @@ namespace BTPhone.Model.Settings
     public abstract class SettingEntry<T> : SettingEntryBase
     {
         #region Ctors
-        public SettingEntry(string settingName, string visibleName, ApplicationSettingsBase settings)
-            : this(settingName, visibleName, settings, null)
+        public SettingEntry(string settingName, Func<string> visibleNameResolver, ApplicationSettingsBase settings)
+            : this(settingName, visibleNameResolver, settings, null)
         { }
 
         /// <summary>
@@ -91,28 +96,34 @@ namespace BTPhone.Model.Settings
         /// <param name="settingName">setting property name in "Settings" classe</param>
         /// <param name="ValueChangingCB">event facked when setting value changed</param>
         /// <param name="settings"></param>
-        public SettingEntry(string settingName, string visibleName, ApplicationSettingsBase settings, Predicate<T> ValueChangingCB)
-            : base(settingName, visibleName, settings)
+        public SettingEntry(string settingName, Func<string> visibleNameResolver, ApplicationSettingsBase settings, Predicate<T> ValueChangingCB)
+            : base(settingName, visibleNameResolver, settings)
         {
             this.ValueChangingCB = ValueChangingCB;
         }
         #endregion
 
         private Predicate<T> ValueChangingCB;
+
+        const string RefusedValueError = "Недопустимое значение.";
         public virtual T Value
         {
             get
             {
                 return (T)settings[Name];
             }
-            // Writes the new value and raises Value even when OnValueChanging returns false,
-            // because the result of the check is not used. Equality is tested against the stored
-            // value; a stored null always counts as a change.
+            // A value that OnValueChanging refuses is not written; it sets Error instead. Equality
+            // is tested against the stored value; a stored null always counts as a change.
             set
             {
                 if (Value == null || !Value.Equals(value))
                 {
-                    OnValueChanging(value);
+                    if (!OnValueChanging(value))
+                    {
+                        SetError(RefusedValueError);
+                        return;
+                    }
+                    SetError(null);
                     settings[Name] = value;
                     OnValueChanged();
                 }

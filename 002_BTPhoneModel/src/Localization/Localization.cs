@@ -21,8 +21,23 @@ namespace BTPhone.Model.Localization
 	using BTPhone.Model.Properties;
 
 	[Export(typeof(ILanguage))]
-	internal sealed class LocalizationService : ILanguage
+	internal sealed class Localization : ILanguage
 	{
+		static Localization _instance;
+
+		/// <summary>
+		/// Created on first read, which loads the saved language.
+		/// </summary>
+		public static Localization Instanace
+		{
+			get
+			{
+				if (_instance == null)
+					_instance = new Localization();
+				return _instance;
+			}
+		}
+
 		#region private fields
 
 		readonly string _langDir;
@@ -33,7 +48,7 @@ namespace BTPhone.Model.Localization
 
 		#region Constructor
 
-		private LocalizationService()
+		private Localization()
 		{
 			_langDir = GetLangDir();
 			CultureInfo c;
