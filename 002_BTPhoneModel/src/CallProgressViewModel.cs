@@ -11,7 +11,7 @@ using BTPhone.Model.Internal;
 
 namespace BTPhone.Model
 {
-    class CallProgressViewModel : CallViewModelBase
+    public class CallProgressViewModel : CallViewModelBase
     {
 
         public CallProgressViewModel(ViewModelBase owner, bool IsIncommingCall)

@@ -10,7 +10,7 @@ using BTPhone.Model.Internal;
 
 namespace BTPhone.Model
 {
-    abstract class CallViewModelBase : ViewModelBase
+    public abstract class CallViewModelBase : ViewModelBase
     {
         public CallViewModelBase(ViewModelBase owner)
             : base(owner)

@@ -19,7 +19,7 @@ using System.Threading;
 
 namespace BTPhone.Model
 {
-    internal class CallerIDViewModel : CallViewModelBase
+    public class CallerIDViewModel : CallViewModelBase
     {
 
         public CallerIDViewModel(ViewModelBase owner)

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Data;
-using ContactProviderModel;
+using BTPhone.Contracts.Contacts;
 
 namespace BTPhone.Converters
 {
@@ -21,28 +21,28 @@ namespace BTPhone.Converters
 
             // Video, voice and preferred are modifier flags; they are stripped so a combined value
             // such as home plus voice maps to the home label.
-            if ((pt & PhoneNumberType_enum.TYPE_VIDEO) == PhoneNumberType_enum.TYPE_VIDEO)
-                pt -= PhoneNumberType_enum.TYPE_VIDEO;
+            if ((pt & PhoneNumberType_enum.PhoneNumberTypeVideo) == PhoneNumberType_enum.PhoneNumberTypeVideo)
+                pt -= PhoneNumberType_enum.PhoneNumberTypeVideo;
 
-            if ((pt & PhoneNumberType_enum.TYPE_VOICE) == PhoneNumberType_enum.TYPE_VOICE)
-                pt -= PhoneNumberType_enum.TYPE_VOICE;
+            if ((pt & PhoneNumberType_enum.PhoneNumberTypeVoice) == PhoneNumberType_enum.PhoneNumberTypeVoice)
+                pt -= PhoneNumberType_enum.PhoneNumberTypeVoice;
 
-            if ((pt & PhoneNumberType_enum.TYPE_PREF) == PhoneNumberType_enum.TYPE_PREF)
-                pt -= PhoneNumberType_enum.TYPE_PREF;
+            if ((pt & PhoneNumberType_enum.PhoneNumberTypePref) == PhoneNumberType_enum.PhoneNumberTypePref)
+                pt -= PhoneNumberType_enum.PhoneNumberTypePref;
 
             string result = null;
 
             switch (pt)
             {
-                case PhoneNumberType_enum.TYPE_HOME: result = "Домашний"; break;
-                case PhoneNumberType_enum.TYPE_WORK: result = "Рабочий"; break;
-                case PhoneNumberType_enum.TYPE_FAX_WORK: result = "Факс"; break;
-                case PhoneNumberType_enum.TYPE_MOBILE: result = "Мобильный"; break;
-                case PhoneNumberType_enum.TYPE_CAR: result = "Атомобиль"; break;
-                case PhoneNumberType_enum.TYPE_ISDN: result = "ISDN"; break;
-                case PhoneNumberType_enum.TYPE_PCS: result = "PCS"; break;
-                case PhoneNumberType_enum.TYPE_BBS: result = "BBS"; break;
-                case PhoneNumberType_enum.TYPE_MODEM: result = "Модем"; break;
+                case PhoneNumberType_enum.PhoneNumberTypeHome: result = "Домашний"; break;
+                case PhoneNumberType_enum.PhoneNumberTypeWork: result = "Рабочий"; break;
+                case PhoneNumberType_enum.PhoneNumberTypeFax: result = "Факс"; break;
+                case PhoneNumberType_enum.PhoneNumberTypeCell: result = "Мобильный"; break;
+                case PhoneNumberType_enum.PhoneNumberTypeCar: result = "Атомобиль"; break;
+                case PhoneNumberType_enum.PhoneNumberTypeISDN: result = "ISDN"; break;
+                case PhoneNumberType_enum.PhoneNumberTypePCS: result = "PCS"; break;
+                case PhoneNumberType_enum.PhoneNumberTypeBBS: result = "BBS"; break;
+                case PhoneNumberType_enum.PhoneNumberTypeModem: result = "Модем"; break;
                 // Any type left outside the list, including one with more than one remaining flag,
                 // gives null.
                 default: result = null; break;
