@@ -26,7 +26,7 @@ namespace BTPhone.Tests
 
             Assert.Equal(new[] { "Petrova, Anna", "Ivanov, Boris", "Smith, Clara" }, manager.Contacts.Select(c => c.FormattedName));
             var anna = manager.Contacts[0];
-            Assert.Equal(new[] { PhoneNumberType_enum.PhoneNumberTypeHome, PhoneNumberType_enum.PhoneNumberTypeCell }, anna.PhoneNumbers.Select(p => p.NumberType));
+            Assert.Equal(new[] { PhoneNumberType_enum.PhoneNumberTypeHome, PhoneNumberType_enum.PhoneNumberTypeCell }, anna.PhoneNumbers.Select(p => p.NumberType).ToArray());
             Assert.Equal("+79161234567", anna.PhoneNumbers[1].Number);
             Assert.Equal("anna@example.org", anna.EmailAddresses.Single().Email);
         }
@@ -73,7 +73,7 @@ namespace BTPhone.Tests
         public void CancelStopsASearchWithoutCallingBack()
         {
             var manager = new oContactManager();
-            var many = Enumerable.Repeat(manager.Contacts, 100000).SelectMany(c => c).ToList();
+            var many = Enumerable.Repeat(manager.Contacts.Select(c => c).ToList(), 100000).SelectMany(c => c).ToList();
             bool called = false;
 
             var ar = new SearchAsyncResult(many, new Regex("x"), null, r => called = true);
@@ -88,6 +88,7 @@ namespace BTPhone.Tests
         [Fact]
         public void ContactServiceFindsTheManagerByNameInThePluginFolder()
         {
+            BTPhone.Model.Properties.Settings.Default.ContactProviderName = "Outlook";
             var catalog = new DirectoryCatalog(Folder, "ContactFromOutlookProvider.dll");
             var container = new CompositionContainer(catalog);
             System.ComponentModel.Composition.AttributedModelServices.ComposeParts(container, ContactService.Instance);
