@@ -100,9 +100,14 @@ namespace ContactFromOutlookProvider
             return null;
         }
 
+        /// <summary>
+        /// Properties that the regex searches do not read.
+        /// </summary>
+        static readonly string[] ExcludedFromSearch = new string[] { "NoteText" };
+
         public IContact[] GetContactsByRegex(Regex expr)
         {
-            return BTPhone.Contracts.Utils.Utils.GetIContactsByRegex(this.Contacts, expr, new string[] { "NoteText" });
+            return BTPhone.Contracts.Utils.Utils.GetIContactsByRegex(this.Contacts, expr, ExcludedFromSearch);
         }
 
         /// <summary>
@@ -111,7 +116,7 @@ namespace ContactFromOutlookProvider
         /// </summary>
         public IAsyncResult BeginGetContactsByRegex(Regex val, AsyncCallback callback)
         {
-            return new SearchAsyncResult(this.Contacts, val, new string[] { "NoteText" }, callback);
+            return new SearchAsyncResult(this.Contacts, val, ExcludedFromSearch, callback);
         }
 
         /// <summary>
