@@ -7,7 +7,8 @@
  *   incoming.txt holding a number - the phone rings with that caller;
  *   answered.txt                  - the far side answers the outgoing call;
  *   ended.txt                     - the far side hangs up.
- * Each file is read and deleted. Dialling makes an outgoing call to the dialled number.
+ * Each file is read and deleted; an incoming.txt still empty or locked is read again when it
+ * changes. Dialling makes an outgoing call to the dialled number.
  */
 using System;
 using System.Collections.Generic;
@@ -110,6 +111,7 @@ namespace BluetoothPhone
         FileSystemWatcher watcher;
         bool connected;
         string callerNumber;
+        readonly object callFileLock = new object();
 
         internal HandsFreeStandIn(BlueToothStandIn radio, DeviceInfo device)
         {
@@ -144,6 +146,7 @@ namespace BluetoothPhone
             Directory.CreateDirectory(calls);
             watcher = new FileSystemWatcher(calls);
             watcher.Created += (s, e) => ReadCallFile(e.FullPath);
+            watcher.Changed += (s, e) => ReadCallFile(e.FullPath);
             watcher.EnableRaisingEvents = true;
             connected = true;
             OnPropertyChanged("IsConnected");
@@ -162,19 +165,29 @@ namespace BluetoothPhone
             OnPropertyChanged("IsConnected");
         }
 
+        /// <summary>
+        /// Runs on every watcher event; a file still locked, or an incoming.txt still empty, is
+        /// left for the next event. The lock lets only one event take a file.
+        /// </summary>
         void ReadCallFile(string path)
         {
+            string name = Path.GetFileName(path).ToLowerInvariant();
             string text;
-            try
+            lock (callFileLock)
             {
-                text = File.ReadAllText(path).Trim();
-                File.Delete(path);
+                try
+                {
+                    text = File.ReadAllText(path).Trim();
+                    if (text.Length == 0 && name == "incoming.txt")
+                        return;
+                    File.Delete(path);
+                }
+                catch (IOException)
+                {
+                    return; // still being written, or taken already
+                }
             }
-            catch (IOException)
-            {
-                return; // still being written, or taken already
-            }
-            switch (Path.GetFileName(path).ToLowerInvariant())
+            switch (name)
             {
                 case "incoming.txt":
                     if (state == CallState.Idle)

@@ -139,8 +139,7 @@ namespace BTPhone.Componets
             byte? newButtonIndex = (byte?)e.NewValue;
             byte? oldButtonIndex = (byte?)e.OldValue;
 
-            // The old slot is freed first, so moving a button from slot 2 to 5 leaves slot 2 free
-            // and never hits the duplicate check.
+            // The old slot is freed first, so moving a button from slot 2 to 5 leaves slot 2 free.
             if (oldButtonIndex.HasValue)
             {
                 bindedButton[oldButtonIndex.Value] = null;
@@ -150,11 +149,7 @@ namespace BTPhone.Componets
 
             if (newButtonIndex.HasValue)
             {
-                // Two buttons cannot share a slot; a second claim throws instead of replacing the
-                // first.
-                if (bindedButton[newButtonIndex.Value] != null)
-                    throw new ArgumentException();
-
+                // A button built later (the dial pad's template built again) takes the slot over.
                 bindedButton[newButtonIndex.Value] = element;
 
                 SetHasFavoriteAttached(newButtonIndex.Value, element);
@@ -176,8 +171,20 @@ namespace BTPhone.Componets
             if (uiElem != null)
             {
                 // Returns null until the element sits under an adorner layer, such as before it is
-                // loaded; nothing is drawn then.
+                // loaded; the frame is then drawn once the element is loaded.
                 AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(uiElem);
+                FrameworkElement fe = uiElem as FrameworkElement;
+                if (adornerLayer == null && show && fe != null)
+                {
+                    RoutedEventHandler onLoaded = null;
+                    onLoaded = (s, e) =>
+                    {
+                        fe.Loaded -= onLoaded;
+                        if (GetHasFavoriteAttached(fe))
+                            ShowFavoriteAttachedAdorner(fe, true);
+                    };
+                    fe.Loaded += onLoaded;
+                }
 
                 if (adornerLayer != null)
                 {

@@ -7,8 +7,9 @@ using System.Windows.Threading;
 namespace BTPhone.Componets
 {
     /// <summary>
-    /// Attached command run when a button is held down for LongPress.Delay; the click that would
-    /// follow the release is then swallowed, so a long press does not also type the digit.
+    /// Attached command run when a button is held down for LongPress.Delay; when it runs, the click
+    /// that would follow the release is swallowed, so a long press does not also type the digit.
+    /// When it cannot run, the release clicks as a short press does.
     /// </summary>
     public static class LongPress
     {
@@ -39,11 +40,12 @@ namespace BTPhone.Componets
                 timer.Tick += (ts, ta) =>
                 {
                     timer.Stop();
-                    button.ClearValue(TimerProperty);
                     ICommand cmd = GetCommand(button);
                     object p = GetCommandParameter(button);
-                    if (cmd != null && cmd.CanExecute(p))
-                        cmd.Execute(p);
+                    if (cmd == null || !cmd.CanExecute(p))
+                        return;
+                    button.ClearValue(TimerProperty);
+                    cmd.Execute(p);
                     button.ReleaseMouseCapture();
                 };
                 button.SetValue(TimerProperty, timer);

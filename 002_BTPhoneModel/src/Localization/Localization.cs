@@ -66,6 +66,7 @@ namespace BTPhone.Model.Localization
 			if (!lngs.Contains(c))
 			{
 				c = lngs[0];
+				Settings.Default.LanguageName = c.Name;
 			}
 
 			SetCulture(c);

@@ -103,6 +103,15 @@ namespace BTPhone.Model.Settings
             return Localization.Localization.Instanace.GetString(key);
         }
 
+        /// <summary>
+        /// The stored value is the device name, so a name that one of the listed devices has is
+        /// accepted.
+        /// </summary>
+        protected override bool OnValueChanging(object newVal)
+        {
+            return this.ValuesList != null && ((DeviceInfo[])this.ValuesList).Any(d => d.Name == (string)newVal);
+        }
+
         private bool IsDeviceValid(DeviceInfo dn)
         {
             // Contains uses DeviceInfo equality against the cached array.

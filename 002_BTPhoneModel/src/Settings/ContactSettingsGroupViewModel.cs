@@ -97,13 +97,13 @@ namespace BTPhone.Model.Settings
         }
 
         /// <summary>
-        /// Any exception, including a null Value at ToString, is caught, and the error stays set.
+        /// Any exception is caught, and the error stays set; a null Value (saved none) means no manager.
         /// Success clears it. If the lookup throws, curCM keeps the previous manager.
         /// </summary>
         void OnContactmanagerChanged() {
             try
             {
-                string cmName = ContactManger.Value.ToString();
+                string cmName = Convert.ToString(ContactManger.Value);
                 if (cmName == this.emptyCMName) cmName = null;
                 curCM = ContactService.Instance.GetContactManagerByName(cmName);
 
@@ -122,7 +122,7 @@ namespace BTPhone.Model.Settings
 
         internal override void Save()
         {
-            string cmName = ContactManger.Value.ToString();
+            string cmName = Convert.ToString(ContactManger.Value);
 
             // The none entry is stored as null in the setting before base.Save runs. It is written
             // past the entry, whose list holds names only.

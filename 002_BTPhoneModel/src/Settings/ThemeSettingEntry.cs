@@ -75,10 +75,11 @@ namespace BTPhone.Model.Settings
 
         /// <summary>
         /// This only pushes a changed selection; choosing the standard entry clears ActiveTheme.
+        /// An entry never read or set (its page not shown) changes nothing.
         /// </summary>
         internal void Save()
         {
-            if (_curTheme != ThemeService.Instance.ActiveTheme)
+            if (_curTheme != null && _curTheme != ThemeService.Instance.ActiveTheme)
             {
                 if (_curTheme == standartTheme)
                 {
