@@ -11,8 +11,8 @@ namespace BTPhone
     {
         protected override void OnStartup(StartupEventArgs e)
         {
-            // MEF's DirectoryCatalog(@".\") and the skins folder are resolved against the working
-            // directory, so it is the program's folder whatever the shortcut says.
+            // Relative paths in the settings (ring tone, programs to run) are resolved against the
+            // working directory, so it is the program's folder whatever the shortcut says.
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             base.OnStartup(e);
             new MainWindow().Show();

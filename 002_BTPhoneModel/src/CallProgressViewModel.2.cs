@@ -27,7 +27,7 @@ namespace BTPhone.Model
             }
             else
             {
-                // This handler is added on every construction and is not removed in Dispose.
+                // This handler is removed in Dispose.
                 BT_HFP_Service.CallAnswered += new EventHandler(BT_HFP_Service_CallAnswered);
                 this.Number = BT_HFP_Service.DialedNumber;
                 this.CallTypeText = "Исходящий звонок:";
@@ -59,6 +59,8 @@ namespace BTPhone.Model
         public override void Dispose()
         {
             base.Dispose();
+            BT_HFP_Service.CallAnswered -= new EventHandler(BT_HFP_Service_CallAnswered);
+            BT_HFP_Service.CallEnded -= new EventHandler(BT_HFP_Service_CallEnded);
 
             this.disposed = true;
 

@@ -2,7 +2,7 @@
  * Call-in-progress screen that shows the number, a localized call-type caption and the running
  * call length. A thread-pool timer adds one second per tick. For incoming calls timing starts at
  * construction. For outgoing calls it starts when the CallAnswered event arrives. CallEnded halts
- * the timer, and Dispose releases it.
+ * the timer, and Dispose releases it and leaves the service's events.
  */
 using System;
 using System.Threading;
@@ -57,6 +57,8 @@ namespace BTPhone.Model
         public override void Dispose()
         {
             base.Dispose();
+            BT_HFP_Service.Instance.CallAnswered -= BT_HFP_Service_CallAnswered;
+            BT_HFP_Service.Instance.CallEnded -= BT_HFP_Service_CallEnded;
             disposed = true;
             if (timer != null)
                 timer.Dispose();

@@ -38,6 +38,11 @@ namespace BTPhone.Model
         public override void Dispose()
         {
             base.Dispose();
+            BT_HFP_Service.PropertyChanged -= new PropertyChangedEventHandler(BT_HFP_Service_PropertyChanged);
+            BT_HFP_Service.CallAnswered -= new EventHandler(BT_HFP_Service_CallAnsweredOrEnded);
+            BT_HFP_Service.CallEnded -= new EventHandler(BT_HFP_Service_CallAnsweredOrEnded);
+            if (BT_HFP_Service.IsBTConnected)
+                BT_HFP_Service.HFPService.PropertyChanged -= new PropertyChangedEventHandler(HFPService_PropertyChanged);
             EndRingtone();
         }
 
@@ -51,7 +56,7 @@ namespace BTPhone.Model
                 if (System.IO.File.Exists(settings.RingTone))
                 {
                     player = new System.Windows.Media.MediaPlayer();
-                    player.Open(new Uri(settings.RingTone));
+                    player.Open(new Uri(System.IO.Path.GetFullPath(settings.RingTone)));
                     player.Play();
                     // IsMuted reads true while no player exists, so the binding is refreshed once
                     // a player appears.
@@ -66,7 +71,7 @@ namespace BTPhone.Model
         }
 
         /// <summary>
-        /// Answering or ending the call stops the ring, but the view model stays alive.
+        /// Answering or ending the call stops the ring; Dispose leaves the service's events.
         /// </summary>
         void BT_HFP_Service_CallAnsweredOrEnded(object sender, EventArgs e)
         {
@@ -77,12 +82,15 @@ namespace BTPhone.Model
         private void EndRingtone()
         {
             if (player != null)
+            {
                 player.Stop();
+                player.Close();
+            }
 
-            // The player field is not cleared here, so IsMuted keeps reading the stopped player's
-            // muted flag.
             if (player is IDisposable)
                 ((IDisposable)player).Dispose();
+            // The player is closed and dropped, so IsMuted afterwards reads muted.
+            player = null;
 
             OnPropertyChanged("IsMuted");
         }
@@ -92,10 +100,12 @@ namespace BTPhone.Model
         {
             if (e.PropertyName == "IsBTConnected")
             {
-                // Each reconnect adds another handler to the HFP service, so SetCallerNumber may
-                // run more than once per change.
+                // Each reconnect attaches the handler to the HFP service, once per service.
                 if (BT_HFP_Service.IsBTConnected)
+                {
+                    BT_HFP_Service.HFPService.PropertyChanged -= new PropertyChangedEventHandler(HFPService_PropertyChanged);
                     BT_HFP_Service.HFPService.PropertyChanged += new PropertyChangedEventHandler(HFPService_PropertyChanged);
+                }
                 else
                     EndRingtone();
             }

@@ -2,9 +2,9 @@
  * Incoming-call screen. On creation it subscribes to the HFP service's connection, answer and end
  * events, takes the caller number if a device is already connected, and starts the ringtone file
  * named in settings. The ringtone stops when the call is answered or ends, when the connection
- * leaves Connected, or on Dispose. It offers Answer (Ctrl+A), Call back (Ctrl+B) and Mute
- * (Ctrl+M). Call back cancels the incoming call and then dials the saved number later on the UI
- * dispatcher.
+ * leaves Connected, or on Dispose, which also leaves the service's events. It offers Answer
+ * (Ctrl+A), Call back (Ctrl+B) and Mute (Ctrl+M). Call back cancels the incoming call and then
+ * dials the saved number later on the UI dispatcher.
  */
 using System;
 using System.Diagnostics;
@@ -42,6 +42,11 @@ namespace BTPhone.Model
         public override void Dispose()
         {
             base.Dispose();
+            BT_HFP_Service.Instance.PropertyChanged -= BT_HFP_Service_PropertyChanged;
+            BT_HFP_Service.Instance.CallAnswered -= BT_HFP_Service_CallAnsweredOrEnded;
+            BT_HFP_Service.Instance.CallEnded -= BT_HFP_Service_CallAnsweredOrEnded;
+            if (BT_HFP_Service.Instance.ConnectState == ConnectionState.Connected)
+                BT_HFP_Service.Instance.HFPService.PropertyChanged -= HFPService_PropertyChanged;
             EndRingtone();
         }
 
@@ -54,7 +59,7 @@ namespace BTPhone.Model
                 if (File.Exists(settings.RingTone))
                 {
                     player = new MediaPlayer();
-                    player.Open(new Uri(settings.RingTone));
+                    player.Open(new Uri(Path.GetFullPath(settings.RingTone)));
                     player.Play();
                     // IsMuted now follows the new player's flag instead of reporting true for a
                     // missing player, so the change is raised.
@@ -78,11 +83,14 @@ namespace BTPhone.Model
         void EndRingtone()
         {
             if (player != null)
+            {
                 player.Stop();
+                player.Close();
+            }
             if (player is IDisposable)
                 ((IDisposable)player).Dispose();
-            // The player reference is kept after stopping, so IsMuted afterwards reports the
-            // stopped player's mute flag.
+            // The player is closed and dropped, so IsMuted afterwards reports muted.
+            player = null;
             OnPropertyChanged("IsMuted");
         }
 
@@ -93,7 +101,8 @@ namespace BTPhone.Model
                 if (BT_HFP_Service.Instance.ConnectState == ConnectionState.Connected)
                 {
                     // The handler is attached to whatever HFPService exists each time the state
-                    // becomes Connected.
+                    // becomes Connected, once per service.
+                    BT_HFP_Service.Instance.HFPService.PropertyChanged -= HFPService_PropertyChanged;
                     BT_HFP_Service.Instance.HFPService.PropertyChanged += HFPService_PropertyChanged;
                 }
                 else

@@ -43,6 +43,7 @@ namespace BTPhone.Model
             else {
                 this.ContactPadViewModel = null;
             }
+            OnPropertyChanged("ContactPadViewModel");
         }
 
         /// <summary>

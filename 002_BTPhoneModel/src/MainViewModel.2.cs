@@ -168,7 +168,7 @@ namespace BTPhone.Model
                 if (end == -1) file = p.Replace("\"", "");
                 else
                 {
-                    file = p.Substring(0, end + 1).Replace("\"", "");
+                    file = p.Substring(0, end).Replace("\"", "");
                     args = p.Substring(end);
                 }
 

@@ -68,9 +68,8 @@ namespace BTPhone.Model
 
         static void InitMEF()
         {
-            // ".\" is resolved against the current working directory, which may differ from the
-            // executable's folder.
-            var catalog = new DirectoryCatalog(@".\");
+            // Parts are read from the executable's folder, whatever the working directory.
+            var catalog = new DirectoryCatalog(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location));
             CompositionContainer container = new CompositionContainer(catalog);
             System.ComponentModel.Composition.AttributedModelServices.ComposeParts(container, BT_HFP_Service.Instance
                 , ContactService.Instance, Localization.Localization.Instanace

@@ -50,9 +50,7 @@ namespace BTPhone.Model
         {
             get
             {
-                // This assumes HFPService is non-null whenever the device is connected, unlike the
-                // check done for SignalStrength.
-                if (BT_HFP_Service.IsBTConnected)
+                if (BT_HFP_Service.IsBTConnected && BT_HFP_Service.HFPService != null)
                     return BT_HFP_Service.HFPService.BatteryCharge;
                 else
                     return 0;
@@ -63,7 +61,7 @@ namespace BTPhone.Model
         {
             get
             {
-                if (BT_HFP_Service.IsBTConnected)
+                if (BT_HFP_Service.IsBTConnected && BT_HFP_Service.HFPService != null)
                     return BT_HFP_Service.HFPService.NetworkOperatorName;
                 else
                     return string.Empty;
@@ -72,8 +70,7 @@ namespace BTPhone.Model
 
         protected void OnIsBTConnectedChanged()
         {
-            // A handler is added each time the service connects and is never removed, so repeated
-            // connections can add duplicate handlers to the same service.
+            // A handler is added each time the service connects, once per service instance.
             this.RegidterPropChHandlers();
             this.OnPropertyChanged("IsBTConnected");
             this.OnPropertyChanged("SignalStrength");
@@ -85,6 +82,7 @@ namespace BTPhone.Model
         {
             if (BT_HFP_Service.IsBTConnected && BT_HFP_Service.HFPService != null)
             {
+                BT_HFP_Service.HFPService.PropertyChanged -= new PropertyChangedEventHandler(HFPService_PropertyChanged);
                 BT_HFP_Service.HFPService.PropertyChanged += new PropertyChangedEventHandler(HFPService_PropertyChanged);
             }
         }

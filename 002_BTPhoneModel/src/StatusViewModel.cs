@@ -72,7 +72,9 @@ namespace BTPhone.Model
             get {
                 if (BT_HFP_Service.Instance.ConnectState == ConnectionState.Connected)
                 {
-                    return BT_HFP_Service.Instance.HFPService.BatteryCharge;
+                    var hfps = BT_HFP_Service.Instance.HFPService;
+                    if (hfps != null)
+                        return hfps.BatteryCharge;
                 }
                 return 0;
             }
@@ -84,7 +86,9 @@ namespace BTPhone.Model
             {
                 if (BT_HFP_Service.Instance.ConnectState == ConnectionState.Connected)
                 {
-                    return BT_HFP_Service.Instance.HFPService.NetworkOperatorName;
+                    var hfps = BT_HFP_Service.Instance.HFPService;
+                    if (hfps != null)
+                        return hfps.NetworkOperatorName;
                 }
                 return string.Empty;
             }
@@ -102,7 +106,8 @@ namespace BTPhone.Model
         }
 
         /// <summary>
-        /// Adds the handler only while connected and only when HFPService is non-null.
+        /// Adds the handler only while connected and only when HFPService is non-null, and only
+        /// once to the same service.
         /// </summary>
         private void RegisterPropChHandlers()
         {
@@ -111,6 +116,7 @@ namespace BTPhone.Model
                 var hfps = BT_HFP_Service.Instance.HFPService;
                 if (hfps != null)
                 {
+                    hfps.PropertyChanged -= new PropertyChangedEventHandler(HFPService_PropertyChanged);
                     hfps.PropertyChanged += new PropertyChangedEventHandler(HFPService_PropertyChanged);
                 }
             }

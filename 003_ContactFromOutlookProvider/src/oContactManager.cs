@@ -85,7 +85,9 @@ namespace ContactFromOutlookProvider
             // Keeps the last ComparedSimbolCnt + 1 characters of each side. For example, Phone
             // "5551234" with count 4 starts at 7 - 4 - 1 = 2 and gives "51234". Math.Max makes a
             // shorter string compare whole. The first exact match in folder order is returned,
-            // otherwise null.
+            // otherwise null, as also when there is no contacts folder.
+            if (Contacts == null)
+                return null;
             String comparedPhoneNumber = Phone.Substring(Math.Max(0, Phone.Length - ComparedSimbolCnt - 1));
             foreach (IContact iContact in Contacts)
             {

@@ -395,6 +395,7 @@ namespace ContactFromOutlookProvider
                         // closes, since a Bitmap loaded from a stream depends on that stream
                         // remaining open.
                         _photo = new System.Drawing.Bitmap(bmp, bmp.Size);
+                        bmp.Dispose();
                         PictureStream.Close();
                     }
                     // Deleting works here because the using block has already released the file

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Outlook host program, which cannot run here. It holds only the types and
- * members that the Outlook contact manager calls. Its one mailbox has an Inbox and a Contacts
- * folder; the Contacts folder is read from contacts.txt beside this assembly: records separated
+ * members that the Outlook contact manager calls. Its one mailbox has an Inbox and, when
+ * contacts.txt lies beside this assembly, a Contacts folder read from that file: records separated
  * by a blank line, lines starting with # skipped, one
  * "Field=value" line per ContactItem field, e.g. "FirstName=Anna". A "Picture=file" line names a
  * picture beside the data file, served as the ContactPicture.jpg attachment.
@@ -38,7 +38,8 @@ namespace Outlook
             var inbox = new MAPIFolder("Inbox", null, new List<object>());
             var store = new MAPIFolder("Personal Folders", null, new List<object>());
             store.Folders.Add(inbox);
-            store.Folders.Add(contacts);
+            if (File.Exists(DataFile))
+                store.Folders.Add(contacts);
             folders = new List<MAPIFolder> { store };
         }
 

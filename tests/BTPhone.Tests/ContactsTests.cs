@@ -40,6 +40,18 @@ namespace BTPhone.Tests
 
             Assert.Equal("Petrova, Anna", phone.Contact.FormattedName);
             Assert.Null(manager.GetPhoneByString("89160000000", 9));
+
+            // A mailbox with no contacts folder finds nothing.
+            string data = Path.Combine(Folder, "contacts.txt");
+            File.Move(data, data + ".off");
+            try
+            {
+                Assert.Null(new oContactManager().GetPhoneByString("89161234567", 9));
+            }
+            finally
+            {
+                File.Move(data + ".off", data);
+            }
         }
 
         [Fact]
@@ -96,6 +108,12 @@ namespace BTPhone.Tests
             Assert.IsType<oContactManager>(ContactService.Instance.ContactManager);
             Assert.Equal(3, ContactService.Instance.ContactList.Count);
             Assert.Same(ContactService.Instance.ContactManager, ContactService.Instance.GetContactManagerByName("Outlook"));
+
+            // A saved name that no installed manager has selects none, and its list goes too.
+            BTPhone.Model.Properties.Settings.Default.ContactProviderName = "Missing";
+            System.ComponentModel.Composition.AttributedModelServices.ComposeParts(container, ContactService.Instance);
+            Assert.Null(ContactService.Instance.ContactManager);
+            Assert.Null(ContactService.Instance.ContactList);
         }
     }
 }

@@ -68,6 +68,10 @@ namespace BTPhone.Tests
             entry.BindEtryToButton(7);
 
             Assert.Equal("BindedToButton", raised);
+            // An entry is serialized without the views that listen to it.
+            var single = new FavoriteEntry("ID8", PhoneNumberType_enum.PhoneNumberTypeHome);
+            single.PropertyChanged += (s, e) => raised = e.PropertyName;
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(new System.IO.MemoryStream(), single);
             Assert.False(favorites.IsBindedToButton(2));
             var reread = FavoritesEntryCollection.FromStr(Settings.Default.Favorites);
             Assert.Equal((byte?)7, reread["ID9", PhoneNumberType_enum.PhoneNumberTypeCell].BindedToButton);

@@ -36,6 +36,7 @@ namespace BTPhone.Model.Favorites
         /// Set by the owning collection; while it is null, BindedToButton reads as null and binding
         /// requests are ignored.
         /// </summary>
+        [field: NonSerialized]
         internal FavoritesEntryCollection Collection { get; set; }//for external query--> slow, bad
 
         public byte? BindedToButton
@@ -71,7 +72,9 @@ namespace BTPhone.Model.Favorites
         }
 
         #region Contact
+        [NonSerialized]
         private ContactProviderModel.IContact _Contact;
+        [NonSerialized]
         private bool loaded;
         /// <summary>
         /// The search over all contacts runs once; a miss is also cached, so a contact added later
@@ -100,6 +103,8 @@ namespace BTPhone.Model.Favorites
 
         #region INotifyPropertyChanged Members
 
+        // Listeners are views and are not stored with the entry.
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
         #endregion

@@ -33,6 +33,8 @@ namespace BTPhone.Model.Favorites
         /// <summary>
         /// Колекция в которой содержится данная запись
         /// </summary>
+        // Not stored with the entry; it is set again when the entry is added to a collection.
+        [field: NonSerialized]
         internal FavoritesEntryCollection Collection { get; set; }
 
         /// <summary>
@@ -78,7 +80,10 @@ namespace BTPhone.Model.Favorites
 
         #region Load data
 
+        // The found contact is looked up again after the entry is read back.
+        [NonSerialized]
         bool loaded;
+        [NonSerialized]
         IContact _Contact;
         public IContact Contact
         {
@@ -105,6 +110,8 @@ namespace BTPhone.Model.Favorites
 
         #region INotifyPropertyChanged Members
 
+        // Listeners are views and are not stored with the entry.
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
         #endregion

@@ -43,8 +43,7 @@ namespace BTPhone.Model.Favorites
         {
             RegEnry(item);
             base.InsertItem(index, item);
-            // Each insert persists at once. While loading, this rewrites settings after every
-            // line, and the last write holds the full list.
+            // Each insert persists at once; while loading, Load saves once at its end.
             Save();
         }
 
@@ -149,6 +148,11 @@ namespace BTPhone.Model.Favorites
 
         public void Save()
         {
+            // A load that stops at a bad line leaves the stored text as it was.
+            if (loading)
+            {
+                return;
+            }
             StringBuilder sb = new StringBuilder();
 
             // Each line is the enum name of the phone type, then the button number or nothing,
@@ -181,11 +185,17 @@ namespace BTPhone.Model.Favorites
 
             // Empty lines are dropped, and each remaining line is parsed independently.
             string[] lines = data.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            // A bad line throws out of FromStr, which drops this collection, so the flag need not
+            // be reset then.
+            loading = true;
             foreach (string item in lines)
             {
                 AddEntryFromString(item);
             }
+            loading = false;
+            Save();
         }
+        bool loading;
 
         /// <summary>
         /// For example, "X;4;U" adds an entry for UID U and type X bound to button 4, "X;;U" adds

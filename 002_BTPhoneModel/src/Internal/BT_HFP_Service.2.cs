@@ -34,7 +34,9 @@ namespace BTPhone.Model.Internal
 				throw new ArgumentException("Указанный провайдер не реализует требуемых интерфейсов");
 			}
 
-			// Disposes the provider when the UI dispatcher shuts down, if it is disposable.
+			// Disposes the provider when the UI dispatcher shuts down, if it is disposable; with no
+			// Application there is no such dispatcher.
+			if(Application.Current != null)
 			Application.Current.Dispatcher.ShutdownFinished += (d, e) =>
 			{
 				if(_BTProvider is IDisposable)

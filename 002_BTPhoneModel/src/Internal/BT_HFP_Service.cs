@@ -21,8 +21,8 @@ namespace BTPhone.Model.Internal {
 		BTPhone.Contracts.Bluetooth.IBlueTooth _BTProvider;
 
 		/// <summary>
-		/// Created on first read. The constructor reads
-		/// System.Windows.Application.Current.Dispatcher, so an Application must exist by then.
+		/// Created on first read. With an Application, the provider is disposed when its
+		/// dispatcher shuts down.
 		/// </summary>
 		public static BT_HFP_Service Instance {
             get {
@@ -34,6 +34,9 @@ namespace BTPhone.Model.Internal {
         }
 
         BT_HFP_Service() {
+            if (System.Windows.Application.Current == null) {
+                return;
+            }
             System.Windows.Threading.Dispatcher disp = System.Windows.Application.Current.Dispatcher;
             // Once the dispatcher finishes shutting down, the provider imported at that time is
             // disposed if it implements IDisposable.
@@ -251,13 +254,16 @@ namespace BTPhone.Model.Internal {
         }
 
         bool stopConnect;
+        int connectLoop;
         void ConnectInternal() {
             // stopConnect is reset before the IsConnecting check. So calling Connect while a loop
-            // is already running also clears a pending stop for that loop.
+            // is already running also clears a pending stop for that loop. After Disconnect a new
+            // loop starts, and an older one still sleeping ends at its next check.
             stopConnect = false;
             if (IsConnecting) {
                 return;
             }
+            int loop = Interlocked.Increment(ref connectLoop);
             try {
                 IsConnecting = true;
                 // For example, with ReconnectAfterError on and the phone out of range, each pass
@@ -265,7 +271,7 @@ namespace BTPhone.Model.Internal {
                 // 6000 ms. Attempts therefore come about every six seconds until the phone
                 // connects or a stop is requested.
                 while (ConnectState != ConnectionState.Connected) {
-                    if (stopConnect) {
+                    if (stopConnect || loop != connectLoop) {
                         break;
                     }
                     // Reading HFPService here may run GetHFPService, which marshals the provider's
@@ -288,7 +294,9 @@ namespace BTPhone.Model.Internal {
                     Thread.Sleep(6000);
                 }
             } finally {
-                IsConnecting = false;
+                if (loop == connectLoop) {
+                    IsConnecting = false;
+                }
             }
         }
 

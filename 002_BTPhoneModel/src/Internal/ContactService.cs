@@ -87,9 +87,9 @@ namespace BTPhone.Model.Internal
 
             if (!string.IsNullOrEmpty(name))
             {
-                // First throws if no imported manager has a "Name" metadata value equal to name;
-                // an empty or null name returns null without searching.
-                cm = ContactManagers.Where(m => m.Metadata["Name"].Equals(name)).Select(m => m.Value).First();
+                // Null when no imported manager has a "Name" metadata value equal to name; an
+                // empty or null name returns null without searching.
+                cm = ContactManagers.Where(m => m.Metadata["Name"].Equals(name)).Select(m => m.Value).FirstOrDefault();
             }
             return cm;
         }
@@ -114,8 +114,9 @@ namespace BTPhone.Model.Internal
             set
             {
                 // This is a reference comparison, so a new array with the same characters still
-                // starts a new search.
-                if (value == _dialpadInput)
+                // starts a new search. Null always loads the full list, since the manager may have
+                // changed.
+                if (value == _dialpadInput && value != null)
                 {
                     return;
                 }
@@ -125,7 +126,11 @@ namespace BTPhone.Model.Internal
                 if (value == null)
                 {
                     // Null means no filter: the list becomes the manager's full Contacts, or null
-                    // when no manager is selected.
+                    // when no manager is selected. A search still running is cancelled first.
+                    if (ar != null && !ar.IsCompleted && ContactManager != null)
+                    {
+                        ContactManager.CancelGetContactsByRegex(ar);
+                    }
                     ContactList = ContactManager == null ? null : ContactManager.Contacts;
                 }
                 else
@@ -154,6 +159,11 @@ namespace BTPhone.Model.Internal
         /// </summary>
         private void AsyncCallback(IAsyncResult ar)
         {
+            // A result that comes after the filter was cleared would replace the full list.
+            if (_dialpadInput == null)
+            {
+                return;
+            }
             IContact[] _contactList = ContactManager.EndGetContactsByRegex(ar);
             ContactList = _contactList;
             ar = null;

@@ -124,7 +124,7 @@ namespace BTPhone.Model.Localization
 
 		public string GetString(string Key)
 		{
-			return this.ResourceDictionary[Key].ToString();
+			return Convert.ToString(this.ResourceDictionary[Key]);
 		}
 
 		private CultureInfo SelectedLangCulture

@@ -3,7 +3,7 @@
  * the device name is stored under TargetDeviceName. Reading Value turns the stored name back into
  * a DeviceInfo from the cached list and records a localized error when that fails. Writing accepts
  * only a DeviceInfo found in that list. When the hands-free service reports an IsBTReadyForUse
- * change, listeners are told to re-read ValuesList and Value.
+ * change, the list is dropped and listeners are told to re-read ValuesList and Value.
  */
 using System;
 using System.Collections.Generic;
@@ -32,6 +32,7 @@ namespace BTPhone.Model.Settings
         {
             if (e.PropertyName == "IsBTReadyForUse")
             {
+                _ValuesList = null;
                 OnPropertyChanged("ValuesList");
                 OnPropertyChanged("Value");
             }
@@ -42,7 +43,7 @@ namespace BTPhone.Model.Settings
             get
             {
                 // The array is fetched again while it is null; once it is non-null, that same
-                // array is returned on every read.
+                // array is returned until the service re-announces IsBTReadyForUse.
                 if (_ValuesList == null)
                     _ValuesList = this.DeviceList;
                 return _ValuesList;

@@ -36,11 +36,10 @@ namespace BTPhone.Model.Theme
             get
             {
                 // The dictionary is built lazily. The theme assembly is loaded from the skins
-                // folder, resolved against the current directory, before its resource URI can be
-                // resolved.
+                // folder beside the entry assembly, before its resource URI can be resolved.
                 if (_rd == null)
                 {
-                    string strThemePath = System.IO.Path.GetFullPath("skins");
+                    string strThemePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "skins");
                     strThemePath = System.IO.Path.Combine(strThemePath, _asmName);
                     Assembly asm = Assembly.LoadFile(strThemePath);
                     if (asm != null)

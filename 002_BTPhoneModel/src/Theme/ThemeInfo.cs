@@ -35,9 +35,8 @@ namespace BTPhone.Model.Theme
             {
                 if (_rd == null)
                 {
-                    // GetFullPath resolves "skins" against the current working directory, not the
-                    // entry assembly's folder that ThemeService uses.
-                    string path = System.IO.Path.GetFullPath("skins");
+                    // "skins" is taken from the entry assembly's folder, as ThemeService does.
+                    string path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "skins");
                     path = System.IO.Path.Combine(path, _asmName);
                     // LoadFile throws for a missing or invalid file, so a bad assembly name makes
                     // this read throw.
