@@ -123,27 +123,23 @@ namespace BTPhone.Model.Internal
 
 
                 _dialpadInput = value;
+                // Only one search runs at a time; an unfinished earlier search is cancelled before
+                // a new one begins or the filter is cleared.
+                if (ar != null && !ar.IsCompleted && ContactManager != null)
+                {
+                    ContactManager.CancelGetContactsByRegex(ar);
+                    ar = null;
+                }
                 if (value == null)
                 {
                     // Null means no filter: the list becomes the manager's full Contacts, or null
-                    // when no manager is selected. A search still running is cancelled first.
-                    if (ar != null && !ar.IsCompleted && ContactManager != null)
-                    {
-                        ContactManager.CancelGetContactsByRegex(ar);
-                    }
+                    // when no manager is selected.
                     ContactList = ContactManager == null ? null : ContactManager.Contacts;
                 }
                 else
                 {
                     if (ContactManager != null)
                     {
-                        // Only one search runs at a time; an unfinished earlier search is
-                        // cancelled before the new one begins.
-                        if (ar != null && !ar.IsCompleted)
-                        {
-                            ContactManager.CancelGetContactsByRegex(ar);
-                            ar = null;
-                        }
                         ar = ContactManager.BeginGetContactsByRegex(GetRegex(_dialpadInput), asyncCallback);
                     }
                 }
