@@ -26,9 +26,9 @@ namespace ContactFromOutlookProvider
         /// </summary>
         private bool isLoaded;
 
-        public CollectionBase(oContact outlookContact)
+        public CollectionBase(oContact contact)
         {
-            contact = outlookContact;
+            this.contact = contact;
         }
 
         #region IList<T> Members
@@ -116,7 +116,7 @@ namespace ContactFromOutlookProvider
         public IEnumerator<T> GetEnumerator()
         {
             LoadList();
-            return (IEnumerator<T>)inner_list.GetEnumerator();
+            return inner_list.GetEnumerator();
         }
 
         #endregion
@@ -141,18 +141,18 @@ namespace ContactFromOutlookProvider
     {
         PhoneNumberType_enum[] phoneTypes = new PhoneNumberType_enum[] { PhoneNumberType_enum.PhoneNumberTypeHome, PhoneNumberType_enum.PhoneNumberTypeWork, PhoneNumberType_enum.PhoneNumberTypeCell };
 
-        public oPhoneNumberCollection(oContact ci): base(ci)
+        public oPhoneNumberCollection(oContact contact): base(contact)
         {}
 
         protected override void OnLoadList()
         {
             inner_list.Clear();
             // Tries Home, Work and Cell in that order, adding only the numbers for which
-            // CheckPhoneEmpty returns true. A contact with only a mobile number gives one Cell
+            // CheckPhoneNotEmpty returns true. A contact with only a mobile number gives one Cell
             // entry.
             foreach (PhoneNumberType_enum type in phoneTypes)
             {
-                if (oPhoneNumber.CheckPhoneEmpty(contact.outlookContact, type)) inner_list.Add(new oPhoneNumber(contact, type));
+                if (oPhoneNumber.CheckPhoneNotEmpty(contact.outlookContact, type)) inner_list.Add(new oPhoneNumber(contact, type));
             }
         }
     }

@@ -17,28 +17,28 @@ namespace ContactFromOutlookProvider
 {
     class oName : IName
     {
-        private oContact _ci;
+        private oContact _contact;
 
-        public oName(oContact ci)
+        public oName(oContact contact)
         {
-            this._ci = ci;
+            this._contact = contact;
         }
 
         #region IName Members
 
         public IContact Contact
         {
-            get { return _ci; }
+            get { return _contact; }
         }
 
         public string LastName
         {
-            get { return _ci.outlookContact.LastName; }
+            get { return _contact.outlookContact.LastName; }
         }
 
         public string FirstName
         {
-            get { return _ci.outlookContact.FirstName; }
+            get { return _contact.outlookContact.FirstName; }
         }
 
         /// <summary>
@@ -47,17 +47,17 @@ namespace ContactFromOutlookProvider
         /// </summary>
         public string AdditionalNames
         {
-            get { return _ci.outlookContact.MiddleName; }
+            get { return _contact.outlookContact.MiddleName; }
         }
 
         public string HonorificPerfix
         {
-            get { return _ci.outlookContact.Title; }
+            get { return _contact.outlookContact.Title; }
         }
 
         public string HonorificSuffix
         {
-            get { return _ci.outlookContact.Suffix; }
+            get { return _contact.outlookContact.Suffix; }
         }
 
         #endregion
@@ -160,9 +160,9 @@ namespace ContactFromOutlookProvider
                 if (objCache.ContainsKey(index)) return objCache[index];
                 // Outlook's Items collection is one-based, hence index + 1: list index 0 reads
                 // Items[1]. The direct cast assumes the folder item is a ContactItem.
-                IContact obj = new oContact((ContactItem)contactFolder.Items[index + 1]);
-                objCache.Add(index, obj);
-                return obj;
+                IContact contact = new oContact((ContactItem)contactFolder.Items[index + 1]);
+                objCache.Add(index, contact);
+                return contact;
             }
             set
             {
@@ -249,7 +249,7 @@ namespace ContactFromOutlookProvider
         /// a null field or an unlisted type. oPhoneNumberCollection uses it to decide which numbers
         /// to include.
         /// </summary>
-        public static bool CheckPhoneEmpty(ContactItem contact, PhoneNumberType_enum PNType)
+        public static bool CheckPhoneNotEmpty(ContactItem contact, PhoneNumberType_enum PNType)
         {
             switch (PNType)
             {
@@ -312,7 +312,7 @@ namespace ContactFromOutlookProvider
     }
     class oEmailCollection: CollectionBase<IEmailAddress>
     {
-        public oEmailCollection(oContact ci): base(ci)
+        public oEmailCollection(oContact contact): base(contact)
         {}
 
         /// <summary>
@@ -322,7 +322,7 @@ namespace ContactFromOutlookProvider
         protected override void OnLoadList()
         {
             inner_list.Clear();
-            if (oEmail.CheckEmailEmpty(contact.outlookContact, EmailAddressType_enum.Internet))
+            if (oEmail.CheckEmailNotEmpty(contact.outlookContact, EmailAddressType_enum.Internet))
                 inner_list.Add(new oEmail(contact, EmailAddressType_enum.Internet));
         }
     }

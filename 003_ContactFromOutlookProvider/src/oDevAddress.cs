@@ -24,10 +24,10 @@ namespace ContactFromOutlookProvider
         private oContact _contact;
         private DeliveryAddressType_enum _addressType;
 
-        public oDevAddress(oContact contact, DeliveryAddressType_enum aT)
+        public oDevAddress(oContact contact, DeliveryAddressType_enum addressType)
         {
             _contact = contact;
-            _addressType = aT;
+            _addressType = addressType;
         }
 
         /// <summary>
@@ -36,9 +36,9 @@ namespace ContactFromOutlookProvider
         /// true for Home and false for Work and Postal. The postal code is not among the fields
         /// checked.
         /// </summary>
-        public static bool CheckAddresEmpty(ContactItem contact, DeliveryAddressType_enum aT)
+        public static bool CheckAddresNotEmpty(ContactItem contact, DeliveryAddressType_enum addressType)
         {
-            switch (aT)
+            switch (addressType)
             {
                 case DeliveryAddressType_enum.Postal:
                     if (!String.IsNullOrEmpty(contact.MailingAddressCity) ||
@@ -227,19 +227,19 @@ namespace ContactFromOutlookProvider
         private EmailAddressType_enum _emailType;
         private oContact _contact;
 
-        public oEmail(oContact contact, EmailAddressType_enum eT)
+        public oEmail(oContact contact, EmailAddressType_enum emailType)
         {
             _contact = contact;
-            _emailType = eT;
+            _emailType = emailType;
         }
 
         /// <summary>
         /// Only the Internet type can report true, and it does so when any of Email1Address to
         /// Email3Address is filled. Every other type gives false.
         /// </summary>
-        public static bool CheckEmailEmpty(ContactItem contact, EmailAddressType_enum eT)
+        public static bool CheckEmailNotEmpty(ContactItem contact, EmailAddressType_enum emailType)
         {
-            if (eT == EmailAddressType_enum.Internet)
+            if (emailType == EmailAddressType_enum.Internet)
             {
                     if (!String.IsNullOrEmpty(contact.Email1Address) ||
                         !String.IsNullOrEmpty(contact.Email2Address) ||
@@ -306,12 +306,12 @@ namespace ContactFromOutlookProvider
                 DeliveryAddressType_enum.Home, DeliveryAddressType_enum.Work, DeliveryAddressType_enum.Postal
             };
 
-        public oAddressCollection(oContact ci): base(ci)
+        public oAddressCollection(oContact contact): base(contact)
         {
         }
 
         /// <summary>
-        /// Adds one wrapper per type without calling CheckAddresEmpty, so Count is 3 for every
+        /// Adds one wrapper per type without calling CheckAddresNotEmpty, so Count is 3 for every
         /// contact, even one with no address fields filled.
         /// </summary>
         protected override void OnLoadList()

@@ -76,11 +76,11 @@ namespace BTPhone.Componets
             }
         }
 
-        private static void SetHasFavoriteAttached(int i, DependencyObject elem)
+        private static void SetHasFavoriteAttached(int buttonIndex, DependencyObject elem)
         {
             // Written through the key because the property is read-only; a change in value fires
             // HasFavoriteAttachedChanged and so shows or hides the frame.
-            elem.SetValue(HasFavoriteAttachedKey, FavoritesService.Instance.IsButtonBindedToFavorite((byte)i));
+            elem.SetValue(HasFavoriteAttachedKey, FavoritesService.Instance.IsButtonBindedToFavorite((byte)buttonIndex));
         }
 
         #region IndicatorTemplate
@@ -196,7 +196,7 @@ namespace BTPhone.Componets
                     {
                         ControlTemplate indicator = FavoriteAttachedIndicator.GetIndicatorTemplate(uiElem);
                         if (indicator == null)
-                            indicator = (ControlTemplate)FavoriteAttachedIndicator.GetIndicatorTemplate(targetElement);
+                            indicator = FavoriteAttachedIndicator.GetIndicatorTemplate(targetElement);
 
                         if (indicator != null)
                         {

@@ -46,15 +46,11 @@ namespace BTPhone.Model.Settings
         {
             IEnumerable<string> names = new string[] { this.emptyCMName };
 
-            var t = ContactService.Instance.ContactManagers;
-
-            var t2 = t.Select(cm => cm.Metadata["Name"].ToString());
+            var managerNames = ContactService.Instance.ContactManagers.Select(cm => cm.Metadata["Name"].ToString());
 
             // Union also drops duplicates: two managers both named "X" give one "X", and a manager
             // named like the none entry merges into it.
-            var t3 = names.Union(t2);
-
-            return t3.ToArray();
+            return names.Union(managerNames).ToArray();
         }
         #endregion Public Metods
 

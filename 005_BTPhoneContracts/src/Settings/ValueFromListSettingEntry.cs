@@ -41,12 +41,12 @@ namespace BTPhone.Contracts.Settings
         protected override bool OnValueChanging(object newVal)
         {
             // Duplicates in the list only raise the count; only zero matters.
-            int compareRes = 0;
+            int matchCount = 0;
             foreach (object item in ValuesList)
             {
-                if (item.Equals(newVal)) compareRes++;
+                if (item.Equals(newVal)) matchCount++;
             }
-            if (compareRes == 0)
+            if (matchCount == 0)
                 return false;
 
             return base.OnValueChanging(newVal);
