@@ -38,10 +38,10 @@ namespace BTPhone.Model
 
         void BT_HFP_Service_CallEnded(object sender, EventArgs e)
         {
-            // A due time of -1 stops further ticks, so CallLength freezes. The period passed is
-            // increm.Milliseconds, the milliseconds part of one second, which is 0.
+            // A due time of Timeout.Infinite stops further ticks, so CallLength freezes. The period
+            // passed is oneSecond.Milliseconds, the milliseconds part of one second, which is 0.
             if (!disposed && timer != null)
-                timer.Change(-1, increm.Milliseconds);
+                timer.Change(Timeout.Infinite, oneSecond.Milliseconds);
         }
 
         void BT_HFP_Service_CallAnswered(object sender, EventArgs e)
@@ -51,7 +51,7 @@ namespace BTPhone.Model
 
         void StartTimer()
         {
-            timer = new System.Threading.Timer(TimerAdd, null, increm, increm);
+            timer = new System.Threading.Timer(TimerAdd, null, oneSecond, oneSecond);
         }
 
         public override void Dispose()
@@ -67,13 +67,13 @@ namespace BTPhone.Model
         void TimerAdd(object obj)
         {
             // Runs on a pool thread once a second; after 65 ticks CallLength reads 00:01:05.
-            CallLength = CallLength.Add(increm);
+            CallLength = CallLength.Add(oneSecond);
             OnPropertyChanged("CallLength");
         }
 
         bool disposed = false;
         System.Threading.Timer timer;
-        TimeSpan increm = new TimeSpan(0, 0, 1);
+        TimeSpan oneSecond = new TimeSpan(0, 0, 1);
 
         public TimeSpan CallLength { get; private set; }
         public bool IsIncommingCall { get; private set; }

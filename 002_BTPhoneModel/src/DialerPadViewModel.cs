@@ -1,7 +1,7 @@
 /*
  * Collects dial-pad key presses into a phone number string and exposes WPF commands for typing,
  * deleting, clearing, long-pressing, calling and texting. Every command edits or reads the single
- * field val, and InputNumber change notifications drive the display. Call and SMS are enabled only
+ * field _input, and InputNumber change notifications drive the display. Call and SMS are enabled only
  * while BT_HFP_Service.Instance reports a Connected link and some input exists. Because that
  * enablement depends on state outside WPF's view, typing forces WPF to query the commands again. A
  * successful call hands the current string to the hands-free service's Dial.
@@ -20,7 +20,7 @@ namespace BTPhone.Model
         /// and becomes empty after the long delete; the checks use IsNullOrEmpty, so both count as
         /// no input.
         /// </summary>
-        private string val;
+        private string _input;
         private RelayCommand _dialPadDigitKeyPressedCommand;
 
         public DialerPadViewModel(ViewModelBase owner) : base(owner) {}
@@ -30,7 +30,7 @@ namespace BTPhone.Model
         {
             get
             {
-                return val;
+                return _input;
             }
         }
 
@@ -48,16 +48,15 @@ namespace BTPhone.Model
 
         /// <summary>
         /// Convert.ToChar accepts a char or a one-character string, so a key parameter "5" turns
-        /// "12" into "125". A longer string makes Convert throw. The local val shadows the field,
-        /// so the append goes through this.val.
+        /// "12" into "125". A longer string makes Convert throw.
         /// </summary>
         private void AddInputData(object parametr)
         {
-            char val = Convert.ToChar(parametr);
+            char symbol = Convert.ToChar(parametr);
 
-            if (IsValidInput(val))
+            if (IsValidInput(symbol))
             {
-                this.val += (val);
+                _input += symbol;
                 OnPropertyChanged("InputNumber");
             }
             // This runs even for rejected keys so that CanCall and CanRemoveInputSymbol are
@@ -69,9 +68,9 @@ namespace BTPhone.Model
         /// Whitelist for typed symbols; any other character is silently dropped.
         /// </summary>
         private string validInputData = "+*#0123456789";
-        private bool IsValidInput(char val)
+        private bool IsValidInput(char symbol)
         {
-            return validInputData.Contains(val);
+            return validInputData.Contains(symbol);
         }
 
         private RelayCommand _DialPadDelInputSymbolCommand;
@@ -80,25 +79,25 @@ namespace BTPhone.Model
             get
             {
                 return _DialPadDelInputSymbolCommand ?? (
-                _DialPadDelInputSymbolCommand = new RelayCommand(p => RemoveInputSymbol(), prop => CanRemoveInputSymbol));
+                _DialPadDelInputSymbolCommand = new RelayCommand(p => RemoveInputSymbol(), p => CanRemoveInputSymbol));
             }
         }
 
         /// <summary>
         /// Drops the last symbol: "123" becomes "12", while a one-symbol string becomes null.
-        /// CanRemoveInputSymbol guards against calling this with no input, where val.Length would
+        /// CanRemoveInputSymbol guards against calling this with no input, where _input.Length would
         /// fail.
         /// </summary>
         private void RemoveInputSymbol()
         {
-            int last = val.Length - 1;
+            int last = _input.Length - 1;
             if (last < 1)
             {
-                val = null;
+                _input = null;
             }
             else
             {
-                val = val.Substring(0, last);
+                _input = _input.Substring(0, last);
             }
             OnPropertyChanged("InputNumber");
         }
@@ -107,7 +106,7 @@ namespace BTPhone.Model
         {
             get
             {
-                return !String.IsNullOrEmpty(val);
+                return !String.IsNullOrEmpty(_input);
             }
         }
 
@@ -121,7 +120,7 @@ namespace BTPhone.Model
                     {
                         // Clears everything at once; the empty string disables the delete, call
                         // and SMS commands just as null does.
-                        val = String.Empty;
+                        _input = String.Empty;
                         OnPropertyChanged("InputNumber");
                     }));
             }
@@ -154,7 +153,7 @@ namespace BTPhone.Model
             get
             {
                 // Needs both a Connected hands-free link and a non-empty number.
-                return BT_HFP_Service.Instance.ConnectState == ConnectionState.Connected && !String.IsNullOrEmpty(val);
+                return BT_HFP_Service.Instance.ConnectState == ConnectionState.Connected && !String.IsNullOrEmpty(_input);
             }
         }
 
@@ -174,9 +173,9 @@ namespace BTPhone.Model
         /// </summary>
         private void ExecLongPressCmd(object p)
         {
-            char val = Convert.ToChar(p);
+            char key = Convert.ToChar(p);
 
-            if (val == '0')
+            if (key == '0')
             {
                 AddInputData('+');
             }

@@ -84,13 +84,11 @@ namespace BTPhone.Model
             switch (e.PropertyName)
             {
                 case "InputNumber":
-                    var dvm = (DialerPadViewModel)this.DialerPadViewModel;
-                    string dinput = dvm.InputNumber;
+                    string dinput = ((DialerPadViewModel)this.DialerPadViewModel).InputNumber;
                     if (settings.IsFilterByEnterNumber)
                     {
                         //фильтрация
-                        char[] number = string.IsNullOrEmpty(dinput) ? null : dinput.ToCharArray();
-                        ContactService.Instance.DialpadInput = number;
+                        ContactService.Instance.DialpadInput = string.IsNullOrEmpty(dinput) ? null : dinput.ToCharArray();
                     }
 
                     break;

@@ -57,7 +57,7 @@ namespace BTPhone.Model
             // With this option on, a service already connected at startup has the Bluetooth stack
             // stopped and started again.
             if (settings.RestartBTIsConnected)
-                if ((BT_HFP_Service.Instance.HFPService != null) && ((IBTService)BT_HFP_Service.Instance.HFPService).IsConnected)
+                if ((BT_HFP_Service.Instance.HFPService != null) && BT_HFP_Service.Instance.HFPService.IsConnected)
                 {
                     BT_HFP_Service.Instance.BluetoothProvider.StopBluetooth();
                     BT_HFP_Service.Instance.BluetoothProvider.StartBluetooth();
@@ -154,10 +154,10 @@ namespace BTPhone.Model
                 string arg = p.Arguments;
                 if (File.Exists(file))
                 {
-                    Process pro = new Process();
-                    pro.StartInfo = new ProcessStartInfo(file, arg);
-                    pro.StartInfo.UseShellExecute = true;
-                    pro.Start();
+                    Process process = new Process();
+                    process.StartInfo = new ProcessStartInfo(file, arg);
+                    process.StartInfo.UseShellExecute = true;
+                    process.Start();
                 }
             }
         }
@@ -194,14 +194,12 @@ namespace BTPhone.Model
         void InitializeCommands()
         {
             Commands = new ObservableCollection<ICommand>();
-            RelayUICommand sitingsCmd = new RelayUICommand(p => ExecSettings(), null, "Options");
-            Commands.Add(sitingsCmd);
+            Commands.Add(new RelayUICommand(p => ExecSettings(), null, "Options"));
         }
 
         void ExecSettings()
         {
-            SettingsViewModel stv = new SettingsViewModel(this);
-            CurrentView = stv;
+            CurrentView = new SettingsViewModel(this);
         }
 
         internal void ReturnToHoumePage()

@@ -63,9 +63,9 @@ namespace BTPhone.Model
         protected void RegisterCommandKeyBinding(ICommand cmd, object commandParametr, KeyGesture gesture)
         {
             if (gesture == null) throw new ArgumentNullException("gesture");
-            KeyBinding KB = new KeyBinding(cmd, gesture);
-            KB.CommandParameter = commandParametr;
-            _keyBind.Add(gesture, KB);
+            KeyBinding binding = new KeyBinding(cmd, gesture);
+            binding.CommandParameter = commandParametr;
+            _keyBind.Add(gesture, binding);
         }
 
         /// <summary>

@@ -29,8 +29,7 @@ namespace BTPhone.Model.Contacts
             _roContactCommands = new ReadOnlyCollection<ICommand>(_contactCommands);
             
             // intialize default contact commands
-            ICommand c = new CallIPhoneNumberCmd();
-            RegisterContactCommand(c);
+            RegisterContactCommand(new CallIPhoneNumberCmd());
 
             SelectCommand = new RelayCommand(p => ExecSelectCommand(p));
         }
@@ -104,9 +103,9 @@ namespace BTPhone.Model.Contacts
         /// </summary>
         private static void ExecSelectCommand(object p)
         {
-            IContact el = p as IContact;
+            IContact contact = p as IContact;
             MainViewModel mvm = MainViewModel.Instance;
-            mvm.CurrentView = new ContactSelectActionViewModel(mvm, el);
+            mvm.CurrentView = new ContactSelectActionViewModel(mvm, contact);
         }
 
         public bool IsEditable

@@ -61,8 +61,7 @@ namespace BTPhone.Model.Favorites
         {
             if (PropertyChanged != null)
             {
-                PropertyChangedEventArgs arg = new PropertyChangedEventArgs("BindedToButton");
-                PropertyChanged(this, arg);
+                PropertyChanged(this, new PropertyChangedEventArgs("BindedToButton"));
             }
         }
 

@@ -104,15 +104,15 @@ namespace BTPhone.Model.Favorites {
             }
 
             var entry = GetEntry(p);
-            var c = entry.Contact;
+            var contact = entry.Contact;
             // The contact may have left the contact store since the entry was saved.
-            if (c == null) {
+            if (contact == null) {
                 return;
             }
 
             // Dials the first number whose type equals the entry's phone type. If the contact no
             // longer has such a number, nothing is dialed.
-            foreach (var num in c.PhoneNumbers) {
+            foreach (var num in contact.PhoneNumbers) {
                 if (num.NumberType == entry.PhoneType) {
                     BT_HFP_Service.Instance.Dial(num.Number);
                     break;
@@ -123,10 +123,10 @@ namespace BTPhone.Model.Favorites {
 
         #region Проверка нахождения элемента в избранном
 
-        public bool IsPhoneInFavorites(IPhoneNumber cont) {
+        public bool IsPhoneInFavorites(IPhoneNumber phone) {
 			// Entries are keyed by contact UID plus number type, and a non-null indexer result
 			// means the number is present.
-			return FavoritesEntryCollection[cont.Contact.UID, cont.NumberType] != null;
+			return FavoritesEntryCollection[phone.Contact.UID, phone.NumberType] != null;
 		}
 
         public bool IsContactInFavorites(string uid) {

@@ -333,11 +333,9 @@ namespace BTPhone.Model.Internal {
                     // null is returned and Error stays cleared.
                     foreach (var d in BluetoothProvider.PairedDevices) {
                         if (d.Name == targetName) {
-                            var dev = d;
-                            var f = BluetoothProvider;
                             // Runs on the dispatcher and asks for either hands-free service class.
                             // A result that does not implement IBTHFPService counts as no service.
-                            var srv = Invoke(new DGetService(f.GetService<IBTHFPService>), dev, ServiceClasses.Handsfree | ServiceClasses.Handsfree_AG) as IBTHFPService;
+                            var srv = Invoke(new DGetService(BluetoothProvider.GetService<IBTHFPService>), d, ServiceClasses.Handsfree | ServiceClasses.Handsfree_AG) as IBTHFPService;
                             if (srv != null) {
                                 hfp = srv;
                             } else {
@@ -364,8 +362,7 @@ namespace BTPhone.Model.Internal {
                 // Connected needs both a ready adapter and a connected service. Otherwise the
                 // Connecting flag chooses between Connecting and Disconnected. Reading the field
                 // rather than the property keeps this getter from starting a device lookup.
-                bool b = (IsBTReadyForUse && hfpService != null && hfpService.IsConnected);
-                if (b) {
+                if (IsBTReadyForUse && hfpService != null && hfpService.IsConnected) {
                     return ConnectionState.Connected;
                 } else {
                     if (IsConnecting) {

@@ -64,12 +64,9 @@ namespace BTPhone.Model.Internal
                 return true;
             }
 
-            IContactManager cm = GetContactManagerByName(name);
-            bool ret = false;
-            this._ContactManager = cm;
+            this._ContactManager = GetContactManagerByName(name);
             DialpadInput = null;
             _curCM_Name = name;
-            ret = true;
             if (ContactManagerChanged != null)
             {
                 ContactManagerChanged(this, new System.EventArgs());
@@ -78,7 +75,7 @@ namespace BTPhone.Model.Internal
             {
                 ContactListChanged(this, new System.EventArgs());
             }
-            return ret;
+            return true;
         }
 
         public IContactManager GetContactManagerByName(string name)
@@ -125,10 +122,10 @@ namespace BTPhone.Model.Internal
                 _dialpadInput = value;
                 // Only one search runs at a time; an unfinished earlier search is cancelled before
                 // a new one begins or the filter is cleared.
-                if (ar != null && !ar.IsCompleted && ContactManager != null)
+                if (pendingSearch != null && !pendingSearch.IsCompleted && ContactManager != null)
                 {
-                    ContactManager.CancelGetContactsByRegex(ar);
-                    ar = null;
+                    ContactManager.CancelGetContactsByRegex(pendingSearch);
+                    pendingSearch = null;
                 }
                 if (value == null)
                 {
@@ -140,29 +137,27 @@ namespace BTPhone.Model.Internal
                 {
                     if (ContactManager != null)
                     {
-                        ar = ContactManager.BeginGetContactsByRegex(GetRegex(_dialpadInput), asyncCallback);
+                        pendingSearch = ContactManager.BeginGetContactsByRegex(GetRegex(_dialpadInput), asyncCallback);
                     }
                 }
             }
         }
         private char[] _dialpadInput;
-        private IAsyncResult ar;
+        private IAsyncResult pendingSearch;
         private AsyncCallback asyncCallback;
 
         /// <summary>
         /// Completes the asynchronous search and publishes its result through ContactList, so
         /// listeners hear about it through ContactListChanged.
         /// </summary>
-        private void AsyncCallback(IAsyncResult ar)
+        private void OnSearchCompleted(IAsyncResult ar)
         {
             // A result that comes after the filter was cleared would replace the full list.
             if (_dialpadInput == null)
             {
                 return;
             }
-            IContact[] _contactList = ContactManager.EndGetContactsByRegex(ar);
-            ContactList = _contactList;
-            ar = null;
+            ContactList = ContactManager.EndGetContactsByRegex(ar);
         }
 
         public IList<IContact> ContactList
@@ -195,14 +190,14 @@ namespace BTPhone.Model.Internal
         /// Latin letters for each keypad digit, indexed by digit value; 0 maps to "+" and 1 to a
         /// space.
         /// </summary>
-        private string[] rexp = new string[] { "+", " ", "abc", "def", "ghi", "jkl", "mno", "pqrs", "tuv", "wxyz" };
+        private string[] keyLetters = new string[] { "+", " ", "abc", "def", "ghi", "jkl", "mno", "pqrs", "tuv", "wxyz" };
         private ContactService()
         {
             // The empty array differs from null, so the first DialpadInput = null on manager
             // selection passes the equality check and loads the full list.
             _dialpadInput = new char[0];
             // The delegate is created once and reused for every search.
-            asyncCallback = new AsyncCallback(AsyncCallback);
+            asyncCallback = new AsyncCallback(OnSearchCompleted);
         }
 
         /// <summary>
@@ -214,16 +209,16 @@ namespace BTPhone.Model.Internal
         private Regex GetRegex(char[] filter)
         {
             string strReg = "";
-            foreach (char s in filter)
+            foreach (char symbol in filter)
             {
-                if (char.IsDigit(s))
+                if (char.IsDigit(symbol))
                 {
-                    strReg += string.Format("[{0}{1}{2}]", s, Localization.Localization.Instanace.GetString("DialPad.BtnSymbols" + s),
-                        rexp[Convert.ToInt32(s.ToString())]);
+                    strReg += string.Format("[{0}{1}{2}]", symbol, Localization.Localization.Instanace.GetString("DialPad.BtnSymbols" + symbol),
+                        keyLetters[Convert.ToInt32(symbol.ToString())]);
                 }
                 else
                 {
-                    strReg += string.Format("[{0}]", s);
+                    strReg += string.Format("[{0}]", symbol);
                 }
             }
             Regex reg = null;

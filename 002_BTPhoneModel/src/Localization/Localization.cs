@@ -51,35 +51,32 @@ namespace BTPhone.Model.Localization
 		private Localization()
 		{
 			_langDir = GetLangDir();
-			CultureInfo c;
+			CultureInfo culture;
 			if (string.IsNullOrEmpty(Settings.Default.LanguageName))
 			{
-				c = CultureInfo.CurrentCulture;
-				Settings.Default.LanguageName = c.Name;
+				culture = CultureInfo.CurrentCulture;
+				Settings.Default.LanguageName = culture.Name;
 				Settings.Default.Save();
 			}
 			else
 			{
-				c = CultureInfo.GetCultureInfo(Settings.Default.LanguageName);
+				culture = CultureInfo.GetCultureInfo(Settings.Default.LanguageName);
 			}
-			var lngs = Languages;
-			if (!lngs.Contains(c))
+			var languages = Languages;
+			if (!languages.Contains(culture))
 			{
-				c = lngs[0];
-				Settings.Default.LanguageName = c.Name;
+				culture = languages[0];
+				Settings.Default.LanguageName = culture.Name;
 			}
 
-			SetCulture(c);
+			SetCulture(culture);
 		}
 
 		#endregion Constructor
 
 		private string GetLangDir()
 		{
-			var assembly = Assembly.GetEntryAssembly();
-			var s = assembly.Location;
-			var dir = Path.GetDirectoryName(s);
-			return Path.Combine(dir, "Languages");
+			return Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "Languages");
 		}
 
 		private string LangDir
@@ -93,23 +90,22 @@ namespace BTPhone.Model.Localization
 			{
 				// Each call rescans the folder, so files added later show up. A name whose culture
 				// part is not a known culture is skipped by the catch below.
-				var ff = Directory.GetFiles(LangDir, "*.xaml");
-				var cntff = ff.GroupBy(f => GetCultureFromFilename(f))
+				var files = Directory.GetFiles(LangDir, "*.xaml");
+				var cultureNames = files.GroupBy(f => GetCultureFromFilename(f))
 					.Select(f => GetCultureFromFilename(f.First()).Trim('.'))
 					.ToArray();
-				var cnts = new List<CultureInfo>(cntff.Length);
-				foreach (var s in cntff)
+				var cultures = new List<CultureInfo>(cultureNames.Length);
+				foreach (var name in cultureNames)
 				{
 					try
 					{
-						var c = new CultureInfo(s);
-						cnts.Add(c);
+						cultures.Add(new CultureInfo(name));
 					}
 					catch (CultureNotFoundException)
 					{
 					}
 				}
-				return cnts.ToArray();
+				return cultures.ToArray();
 			}
 		}
 
@@ -141,27 +137,26 @@ namespace BTPhone.Model.Localization
 
 		private void LoadResource()
 		{
-			var dir = LangDir;
-			var files = Directory.GetFiles(dir, "*." + SelectedLangCulture.Name + ".xaml");
+			var files = Directory.GetFiles(LangDir, "*." + SelectedLangCulture.Name + ".xaml");
 			// Clearing first means that switching culture replaces the old strings instead of
 			// mixing them in. Files whose root is not a ResourceDictionary are skipped.
 			this.ResourceDictionary.MergedDictionaries.Clear();
 			foreach (var f in files)
 			{
-				var s = File.OpenRead(f);
+				var stream = File.OpenRead(f);
 				try
 				{
-					var n = XamlReader.Load(s) as ResourceDictionary;
-					if (n != null)
+					var dictionary = XamlReader.Load(stream) as ResourceDictionary;
+					if (dictionary != null)
 					{
-						this.ResourceDictionary.MergedDictionaries.Add(n);
+						this.ResourceDictionary.MergedDictionaries.Add(dictionary);
 					}
 				}
 				finally
 				{
-					if (s != null)
+					if (stream != null)
 					{
-						s.Dispose();
+						stream.Dispose();
 					}
 				}
 			}

@@ -35,7 +35,7 @@ namespace BTPhone.Model.Settings
         public SettingGroupViewModelBase CurrentSettingGroup
         {
             get { return _curSGR; }
-            set { ExecSetCurrentViewModelCmd(value); }
+            set { SetCurrentSettingGroup(value); }
         }
 
         /// <summary>
@@ -47,20 +47,17 @@ namespace BTPhone.Model.Settings
             _settingsGRs.Add(btg);
             // The Bluetooth group is shown first.
             _curSGR = btg;
-            ViewSettingsGroupViewModel vsg = new ViewSettingsGroupViewModel(this);
-            _settingsGRs.Add(vsg);
-            RingSettingsGroupViewModel rsg = new RingSettingsGroupViewModel(this);
-            _settingsGRs.Add(rsg);
-            ContactSettingsGroupViewModel csg = new ContactSettingsGroupViewModel(this);
-            _settingsGRs.Add(csg);
+            _settingsGRs.Add(new ViewSettingsGroupViewModel(this));
+            _settingsGRs.Add(new RingSettingsGroupViewModel(this));
+            _settingsGRs.Add(new ContactSettingsGroupViewModel(this));
         }
 
-        private void ExecSetCurrentViewModelCmd(SettingGroupViewModelBase cmb)
+        private void SetCurrentSettingGroup(SettingGroupViewModelBase group)
         {
             // Null is accepted and clears the selection. Any group not in the list is rejected.
-            if (SettingGroups != null && cmb != null && !SettingGroups.Contains(cmb))
+            if (SettingGroups != null && group != null && !SettingGroups.Contains(group))
                 throw new ArgumentOutOfRangeException("ViewModel not exists in Views");
-            _curSGR = cmb;
+            _curSGR = group;
             OnPropertyChanged("CurrentSettingGroup");
         }
 

@@ -19,7 +19,7 @@ namespace BTPhone.Model.Theme
 
         private ThemeInfo _ActiveTheme;
         private string _confPath;
-        private ThemeInfo[] _ti;
+        private ThemeInfo[] _themes;
         public static ThemeService Instance { 
             get {
                 if (_inst == null)
@@ -33,10 +33,10 @@ namespace BTPhone.Model.Theme
         /// stays null and the resources are left untouched.
         /// </summary>
         private ThemeService() {
-            string tm = Properties.Settings.Default.ThemeName;
+            string savedThemeName = Properties.Settings.Default.ThemeName;
             if (this.Themes != null)
             {
-                var activTh = this.Themes.Where(p => p.ThemeName == tm).ToArray();
+                var activTh = this.Themes.Where(p => p.ThemeName == savedThemeName).ToArray();
                 if (activTh != null && activTh.Length == 1)
                 {
                     this.ActiveTheme = activTh[0];
@@ -91,26 +91,26 @@ namespace BTPhone.Model.Theme
         {
             get
             {
-                if (_ti == null)
+                if (_themes == null)
                 {
-                    var ur = new Uri(confPath);
-                    if (System.IO.File.Exists( ur.LocalPath))
+                    var confUri = new Uri(confPath);
+                    if (System.IO.File.Exists( confUri.LocalPath))
                     {
-                        var xd = new XmlDocument();
+                        var doc = new XmlDocument();
                         // With no resolver, loading does not fetch external entities or DTDs.
-                        xd.XmlResolver = null;
-                        xd.Load(confPath);
-                        _ti = new ThemeInfo[xd.DocumentElement.ChildNodes.Count];
-                        for (int i = 0; i < xd.DocumentElement.ChildNodes.Count; i++)
+                        doc.XmlResolver = null;
+                        doc.Load(confPath);
+                        _themes = new ThemeInfo[doc.DocumentElement.ChildNodes.Count];
+                        for (int i = 0; i < doc.DocumentElement.ChildNodes.Count; i++)
                         {
-                            _ti[i] = new ThemeInfo(
-                                xd.DocumentElement.ChildNodes[i].Attributes["name"].Value,
-                                xd.DocumentElement.ChildNodes[i].Attributes["assembly"].Value,
-                                xd.DocumentElement.ChildNodes[i].Attributes["uri"].Value);
+                            _themes[i] = new ThemeInfo(
+                                doc.DocumentElement.ChildNodes[i].Attributes["name"].Value,
+                                doc.DocumentElement.ChildNodes[i].Attributes["assembly"].Value,
+                                doc.DocumentElement.ChildNodes[i].Attributes["uri"].Value);
                         }
                     }
                 }
-                return _ti;
+                return _themes;
             }
         }
 

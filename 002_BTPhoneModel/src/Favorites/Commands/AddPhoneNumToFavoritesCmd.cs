@@ -21,9 +21,8 @@ namespace BTPhone.Model.Favorites.Commands
             if (!CanExecute(p))
                 return;
             IPhoneNumber phone = p as IPhoneNumber;
-            PhoneNumberType_enum type = phone.NumberType;
             // The entry refers to the contact by UID plus number type, not by the number text.
-            FavoritesService.Instance.Favorites.Add(new FavoriteEntry(phone.Contact.UID, type));
+            FavoritesService.Instance.Favorites.Add(new FavoriteEntry(phone.Contact.UID, phone.NumberType));
 
             MainViewModel.Instance.ReturnToHoumePage();
             DialerViewModel houmeViewModel = MainViewModel.Instance.CurrentView as DialerViewModel;
