@@ -29,7 +29,7 @@ namespace BTPhone.Tests
         static IEnumerable<string> Matches(string pattern, string searchPattern)
         {
             var files = Directory.GetFiles(Root, searchPattern, SearchOption.AllDirectories)
-                .Where(f => !f.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar) && !f.EndsWith(".2.cs")
+                .Where(f => !f.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar) && !f.EndsWith(".Legacy.cs")
                     && !f.Contains(Path.DirectorySeparatorChar + "tests" + Path.DirectorySeparatorChar));
             foreach (string f in files)
                 foreach (Match m in Regex.Matches(File.ReadAllText(f), pattern))
