@@ -22,8 +22,8 @@ test)
     [ "$failed" = 0 ] && [ "$errors" = 0 ]
     ;;
 start)
-    dotnet build 001_BTPhone/BTPhone.csproj -nologo -v q
-    exe=001_BTPhone/bin/Debug/net48/BTPhone.exe
+    dotnet build BTPhone/BTPhone.csproj -nologo -v q
+    exe=BTPhone/bin/Debug/net48/BTPhone.exe
     case "$(uname -s)" in
     MINGW*|MSYS*|CYGWIN*) "$exe" ;;
     *) echo "Built $exe with its plug-ins, Languages and Skins beside it."

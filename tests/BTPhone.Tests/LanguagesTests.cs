@@ -59,7 +59,7 @@ namespace BTPhone.Tests
         public void EveryKeyExistsInEachLanguageFile()
         {
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
-            var files = Directory.GetFiles(Path.Combine(Root, "001_BTPhone", "Languages"), "*.xaml");
+            var files = Directory.GetFiles(Path.Combine(Root, "BTPhone", "Languages"), "*.xaml");
             var used = UsedKeys();
             Assert.True(files.Length >= 2);
             Assert.Contains("CallerID.Answer", used);
