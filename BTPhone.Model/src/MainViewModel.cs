@@ -148,7 +148,7 @@ namespace BTPhone.Model
         {
             // An empty setting means no program is configured. A path that does not exist is
             // skipped without notice.
-            if (!string.IsNullOrEmpty((p).Value))
+            if (!string.IsNullOrEmpty(p.Value))
             {
                 string file = p.FilePath;
                 string arg = p.Arguments;
